@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-/// <summary>
-/// Signature for callbacks that tell the caller a skill has finished, carrying a COMMAND_TYPE that
-/// says what the game should do next.
-/// </summary>
-public delegate void CallBackFunc_DoneWithCommand(COMMAND_TYPE command);
 
 public partial class cUserSkillController
 {

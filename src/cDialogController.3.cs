@@ -1,5 +1,4 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Soomla.Store;
 
 public partial class cDialogController : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ReadWriteCsv;
 using System;
 
 public partial class cDialogController : MonoBehaviour {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SimpleJSON;
-using FACEBOOK;
 
 public partial class cDialogController : MonoBehaviour {
     #region Helper

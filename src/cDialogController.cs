@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Facebook.MiniJSON;
 using UnityEngine;
-using Wellbia;
 
 public partial class cDialogController : MonoBehaviour
 {

@@ -1,39 +1,5 @@
 using UnityEngine;
 
-public enum TUTORIAL_TYPE
-{
-	NONE = 0,					//0
-
-						//==worldmap, table 1
-	T01_CLICK_CHIP_1_BUTTON,	//1
-	T02_CLICK_HELPER_BUTTON,	//2, table 2
-	T03_SELECT_HELPER,			//3
-	T04_BACK_START_GAME_DIALOG,	//4
-	T05_CLICK_PLAY_BUTTON,		//5	
-	//==worldmap, table 3 (3Turn)
-	T06_MATCH3_TIME_1,			//6
-	T07_MATCH3_TIME_2,			//7
-	T08_CLICK_SKILL_BUTTON_AND_PLAY_SKILL_BLACK_HOLE,	//8
-	T09_FINISH_TARGET_GUIDE,	//9
-	T10_STAR_GUIDE,				//10
-	
-	T11_CLICK_SKILL_BOOK_BUTTON,//11
-	T12_SELECT_SKILL_1,			//12
-	T13_EQUIP_SKILL,			//13
-						//==worldmap, table 4 (Mana)
-	T14_BACK_WORLD_MAP_TIME,	//14
-	T15_CLICK_CHIP_2_BUTTON,	//15
-	T16_CLICK_BUY_MANA_BOOSTER,	//16
-	T17_CLICK_PLAY_BUTTON,		//17
-						//==gameplay, table 5 (Monster)
-	T18_MONSTER_TURN_GUIDE,		//18
-	T19_MAKE_SPECIAL_GEMS,		//19
-	T20_PLAY_STUN_SKILL,		//20
-					//== gameplay, table 6(Gem Match)
-	T21_CREATE_GIANT_COMBO,		//21
-	T22_MIX_MAGIC_WITH_ANY,		//22
-}
-
 public class cTutorialController : MonoBehaviour 
 {	
 	public GoogleAnalyticsV3 googleAnalytics;
