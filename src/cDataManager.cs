@@ -739,7 +739,7 @@ public class cDataManager : MonoBehaviour {
     //############################################
     //SERVER
 
-    public void f_Public_SaveData(bool isPostScore, CallBackFunc_Action callbackFunc, ARGUMENTS args)
+    public void f_Public_SaveData(bool isPostScore, CallBackFunc_Action callbackFunc, ARGUMENTS args = default(ARGUMENTS))
     {
 		m_IsPostScore = isPostScore;
 

@@ -141,7 +141,7 @@ public partial class cDialogController : MonoBehaviour {
 							// After an exit or retry confirm is cancelled, the in-game menu
 							// reopens. The chip-level and battle variants are chosen by gameplay
 							// type.
-							if(cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.CHIP) {
+							if(cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.NORMAL) {
 								f_ShowDialog(DIALOG_TYPE.IN_GAME_MENU);
 							}
 							else {
@@ -860,7 +860,7 @@ public partial class cDialogController : MonoBehaviour {
 
 					// An ELEMENT level restarts through the boss start dialog. A type that is
 					// neither CHIP nor ELEMENT only resets the data.
-					if(cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.CHIP) {
+					if(cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.NORMAL) {
 						f_ShowDialog_StartGamePlay(m_OldChipID);
 					}
 					else if(cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.ELEMENT) {

@@ -66,7 +66,7 @@ public partial class cDialogController : MonoBehaviour {
 				cTextController textControl = t.GetComponent<cTextController>();
 				textControl.f_SetText(cDataManager.Instance._scoreNumber.ToString());
 			}else if(t.name == "txt_104_level"){
-				if(cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.LEVEL){
+				if(cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.NORMAL){
 					cTextController textControl = t.GetComponent<cTextController>();
 					// The playing level is zero-based, so level index 4 is shown as 5.
 					textControl.f_SetValue((cDataManager.Instance.m_GameplayDataManager.f_GetPlayingLevel()+1).ToString() );

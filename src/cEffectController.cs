@@ -839,7 +839,7 @@ public class cEffectController : MonoBehaviour
         m_MyEffectList.Add(cMyEffect);
     }
 
-    public void f_Create_Change_Gem_Effect(Vector2i position, CallBackFunc_EffectDone callbackFunc)
+    public void f_Create_Change_Gem_Effect(Vector2i position, CallBackFunc_EffectDone callbackFunc = null)
     {
         m_Count++;
         m_MyEffectList.Add(new cMyEffect(m_Count, "particle_change_gem", position, false, callbackFunc));

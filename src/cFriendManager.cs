@@ -3,6 +3,8 @@ using UnityEngine;
 public enum FRIEND_INFO_FLAG
 {
     HELPER_USED = 1,
+    HELPER_SELECTED = 2,
+    ASK_FRIEND_SELECTED = 4,
 }
 public class FRIEND_INFO
 {
@@ -19,7 +21,7 @@ public class FRIEND_INFO
     private int m_Flags;
 
     // for friend
-    public FRIEND_INFO(string id, string name, string lastLoginTime, string bookList, bool isDefault)
+    public FRIEND_INFO(string id, string name, string lastLoginTime, string bookList, bool isDefault = false)
     {
         if (bookList == null)
         {

@@ -1070,7 +1070,7 @@ public class cMap
                 // A neighbour qualifies only if it lies on the board and can move, and its gem is
                 // in the normal inside state and the normal visible state.
                 if (newX >= 0 && newY >= 0 && newX < boardSize.width && newY < boardSize.y && f_IsCanMoveType(newX, newY) &&
-                    gemMatrix[newX, newY].gemInsideState == INSIDE_STATE.NORMAL &&
+                    gemMatrix[newX, newY].gemInsideState == GEM_INSIDE_STATE.NORMAL &&
                     gemMatrix[newX, newY].gemVisibleState == GEM_VISIBLE_STATE.NORMAL)
                 {
                     cSoundController.Instance.f_PlayMusic("monster_change_gems");

@@ -13,6 +13,13 @@ public enum COMMAND_TYPE
 	INIT_AND_LOGIN_FACEBOOK_CANCEL,
 	HAS_WIFI,
 	NO_WIFI,
+	NONE,
+	DESTROY_GEM,
+	END_OF_X2_SCORE,
+	END_OF_FREEZE_MOVES,
+	END_OF_FREEZE_MOVES_HAVE_X2_SCORE,
+	EFFECT_SKILL_3_DONE,
+	EFFECT_SKILL_6_DONE,
 };
 
 public enum NETWORK_SERIES_STATE
@@ -317,7 +324,7 @@ public class cNetworkController : MonoBehaviour {
 //		f_GetElementMapSetting
 //		f_CheckingBan
 //		f_GetTime	
-	public void f_Series_LoginServerByFacebookAccount(CallBackFunc_Action callbackFunc, ARGUMENTS args)
+	public void f_Series_LoginServerByFacebookAccount(CallBackFunc_Action callbackFunc, ARGUMENTS args = default(ARGUMENTS))
 	{
 		if( f_Series_CheckCondition( NETWORK_SERIES_STATE.LOGIN_SERVER_BY_FACEBOOK_ACCOUNT ) == false )
 		{
@@ -380,7 +387,7 @@ public class cNetworkController : MonoBehaviour {
 		f_GetMatchMatching( callbackFunc, NETWORK_SERIES_STATE.MATCH_MATCHING );
 	}
 //	NORMAL_LOGIN
-	public void f_Series_NormalLogin( CallBackFunc_Action callbackFunc, ARGUMENTS args )
+	public void f_Series_NormalLogin( CallBackFunc_Action callbackFunc, ARGUMENTS args = default(ARGUMENTS) )
 	{
 		if( f_Series_CheckCondition( NETWORK_SERIES_STATE.NORMAL_LOGIN ) == false )
 		{
@@ -961,7 +968,7 @@ public class cNetworkController : MonoBehaviour {
 		cServerConnector.Instance.f_AddRequest(Request_Type, RequestData);
 	}
 	
-	public void f_DeleteMessage(string id,CallBackFunc_Action callbackFunc, ARGUMENTS args, NETWORK_SERIES_STATE seriesState = NETWORK_SERIES_STATE.NONE)
+	public void f_DeleteMessage(string id,CallBackFunc_Action callbackFunc, ARGUMENTS args = default(ARGUMENTS), NETWORK_SERIES_STATE seriesState = NETWORK_SERIES_STATE.NONE)
 	{
 		REQUEST_TYPE Request_Type = REQUEST_TYPE.HTTP_DELETE_MESSAGE;
 		
@@ -979,7 +986,7 @@ public class cNetworkController : MonoBehaviour {
 		cServerConnector.Instance.f_AddRequest(Request_Type, RequestData);
 	}
 
-	public void f_DeleteMultiMessage(string ids,CallBackFunc_Action callbackFunc, ARGUMENTS args, NETWORK_SERIES_STATE seriesState = NETWORK_SERIES_STATE.NONE)
+	public void f_DeleteMultiMessage(string ids,CallBackFunc_Action callbackFunc, ARGUMENTS args = default(ARGUMENTS), NETWORK_SERIES_STATE seriesState = NETWORK_SERIES_STATE.NONE)
 	{
 		REQUEST_TYPE Request_Type = REQUEST_TYPE.HTTP_DELETE_MULTI_MESSAGE;
 		

@@ -1,0 +1,6 @@
+public enum ANCHOR_TYPE
+{
+	FIXED_PIXEL = 0,
+	SCALE_RATIO = 1,
+	SCALE_SIDE = 2,
+}

@@ -1,0 +1,11 @@
+public enum BOOSTER_TYPE
+{
+	NONE = 0,
+	HAMMER = 1,
+	MAGIC_GEM = 2,
+	ADD_5_SEC = 3,
+	SPECIAL_GEM = 4,
+	ADD_MORE_MOVES = 5,
+	ADD_MORE_TIME = 6,
+	ADD_MORE_MANA = 7,
+}

@@ -1,0 +1,9 @@
+public enum BUTTON_USER_STATE
+{
+	NORMAL = 0,
+	HIGHLIGHT = 1,
+	DISABLED = 2,
+	COUNTING_DOWN = 3,
+	ON = 4,
+	OFF = 5,
+}

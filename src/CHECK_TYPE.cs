@@ -1,0 +1,12 @@
+public enum CHECK_TYPE
+{
+	EXIST = 0,
+	VISIBLE = 1,
+	CAN_BE_MATCH = 2,
+	CAN_BE_MOVE = 3,
+	CAN_BE_DROP = 4,
+	CAN_BE_DESTROYED = 5,
+	CAN_BE_DESTROYED_CLOSE = 6,
+	BAD_GEM = 7,
+	TIME_GEM = 8,
+}

@@ -1,0 +1,5 @@
+public enum CREDENTIAL_TYPE
+{
+	ANONYMOUS = 0,
+	FACEBOOK = 1,
+}

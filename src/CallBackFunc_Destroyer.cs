@@ -1,0 +1,1 @@
+public delegate void CallBackFunc_Destroyer(cDestroyer destroyer);

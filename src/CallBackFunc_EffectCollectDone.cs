@@ -1,0 +1,1 @@
+public delegate void CallBackFunc_EffectCollectDone(COLLECT_TYPE collectType);

@@ -1,0 +1,5 @@
+public enum DESTROYER_TYPE
+{
+	DIRECT = 0,
+	CLOSE = 1,
+}

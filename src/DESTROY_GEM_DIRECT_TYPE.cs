@@ -1,0 +1,4 @@
+public enum DESTROY_GEM_DIRECT_TYPE
+{
+	NEAR = 0,
+}

@@ -1,0 +1,6 @@
+public enum GAMEPLAY_DATA_TYPE
+{
+	NORMAL = 0,
+	ELEMENT = 1,
+	BATTLE = 2,
+}

@@ -1,0 +1,5 @@
+public enum GIFT_CODE_TYPE
+{
+	GOLD = 0,
+	RUNE = 1,
+}

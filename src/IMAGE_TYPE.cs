@@ -1,0 +1,4 @@
+public enum IMAGE_TYPE
+{
+	LandScape = 0,
+}

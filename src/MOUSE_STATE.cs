@@ -1,0 +1,5 @@
+public enum MOUSE_STATE
+{
+	IDLE = 0,
+	CLICKED = 1,
+}

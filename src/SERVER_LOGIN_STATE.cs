@@ -1,0 +1,4 @@
+public enum SERVER_LOGIN_STATE
+{
+	NONE = 0,
+}
