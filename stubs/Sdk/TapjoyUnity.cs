@@ -1,5 +1,6 @@
-// Stand-in for the Tapjoy ad SDK (TapjoyUnity): no content. It never connects, no placement is ever
-// ready, no currency or reward is ever given; a content request fails as one with no content does.
+// Stand-in for the Tapjoy ad SDK (TapjoyUnity): no content. It connects at once (the SDK connects by
+// itself when the app starts), but no placement is ever ready, no currency or reward is ever given; a
+// content request fails as one with no content does.
 namespace TapjoyUnity
 {
     public static class Tapjoy
@@ -11,14 +12,19 @@ namespace TapjoyUnity
         public delegate void OnGetCurrencyBalanceResponseHandler(string currencyName, int balance);
         public delegate void OnSpendCurrencyResponseHandler(string currencyName, int balance);
 
-        public static event OnConnectSuccessHandler OnConnectSuccess;
+        // Already connected: a handler added now is told so at once.
+        public static event OnConnectSuccessHandler OnConnectSuccess
+        {
+            add { value(); }
+            remove { }
+        }
         public static event OnConnectFailureHandler OnConnectFailure;
         public static event OnOffersResponseHandler OnOffersResponse;
         public static event OnOffersResponseFailureHandler OnOffersResponseFailure;
         public static event OnGetCurrencyBalanceResponseHandler OnGetCurrencyBalanceResponse;
         public static event OnSpendCurrencyResponseHandler OnSpendCurrencyResponse;
 
-        // Not connected: there is no balance to report and none to spend, so neither answers.
+        // No currency is ever earned: there is no balance to report and none to spend, so neither answers.
         public static void GetCurrencyBalance()
         {
         }
