@@ -47,9 +47,9 @@ public static class MainScene
 
         cResourceController resources = Add<cResourceController>();
         resources.m_TextureFilePathData = Data("texture_paths.txt");
-        resources.m_SpriteDefineFilePathData = Data("sprite_define_paths.txt");
+        resources.m_SpriteDefineFilePathData = Data("sprite_paths.txt");
         resources.m_AnimatorControllerFilePathData = Data("animator_controller_paths.txt");
-        resources.m_PrefabFilePathData = Data("prefab_paths.txt");
+        resources.m_PrefabFilePathData = Data("prefabs_paths.txt");
         resources.m_ParticleFilePathData = Data("particle_paths.txt");
 
         switch (o.Scene)
@@ -58,6 +58,7 @@ public static class MainScene
                 cServerSettings admin = Add<cServerSettings>();
                 admin.m_NormalMapSettingText = Data("normal_map_setting.txt");
                 admin.m_ElementMapSettingText = Data("element_map_setting.txt");
+                Engine.WaitForRequests = true;   // frames run faster than real time: each frame waits for the portal's replies
                 return;
             case "mapeditor": Add<cMapGenerator>(); return;
             case "datagen": Add<cDataGenerator>(); return;

@@ -10,7 +10,7 @@ public static class Program
         "options: --scene main|admin|mapeditor|datagen  --server HOST (default 127.0.0.1)  --https  --no-server\n" +
         "         --prefs FILE  --data DIR  --fb-user ID:NAME[:TOKEN]  --screen WxH  --admin-pass PASS\n" +
         "commands: frames N | tap NAME | swap COL ROW up|down|left|right | key escape | type TEXT | gui LABEL\n" +
-        "          guitype FIELD TEXT | pause | resume | show | quit";
+        "          guitype FIELD TEXT | click X Y | pause | resume | show | quit";
 
     public static int Main(string[] args)
     {
@@ -48,6 +48,7 @@ public static class Program
             catch (Exception e) { Console.WriteLine("game server not started (" + e.Message + "); using the one already running"); server = null; }
         }
 
+        Engine.WaitForRequests = true;  // each frame waits for the requests of the frames before, so a run repeats
         Engine.Log = Console.Error;   // the game's log goes to standard error; standard output is the screen
         MainScene.Build(options);
         Engine.Frames(1);
@@ -88,8 +89,18 @@ public static class Program
             case "type": Engine.KeyboardText(rest); Engine.Frames(2); break;
             case "gui": Engine.GuiClick(rest); Engine.Frames(2); break;
             case "guitype":
-                int s = rest.IndexOf(' ');
-                Engine.GuiType(rest.Substring(0, s), rest.Substring(s + 1));
+                // The field is named by the label drawn before it ("File Path :" ends at its colon) or by "#index".
+                int colon = rest.IndexOf(": ");
+                int s = colon >= 0 ? colon + 1 : rest.IndexOf(' ');
+                Engine.GuiType(rest.Substring(0, s).Trim(), rest.Substring(s + 1).Trim());
+                Engine.Frames(2);
+                break;
+            case "click":
+                string[] xy = rest.Split(' ');
+                Vector2 point = new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
+                Engine.MouseDown(0, point);
+                Engine.Frame();
+                Engine.MouseUp(0, point);
                 Engine.Frames(2);
                 break;
             case "pause": Engine.Pause(true); Engine.Frames(1); break;

@@ -859,7 +859,7 @@ public partial class cDialogController : MonoBehaviour {
 					m_IsRetryGame = true;
 
 					// An ELEMENT level restarts through the boss start dialog. A type that is
-					// neither CHIP nor ELEMENT only resets the data.
+					// neither NORMAL nor ELEMENT only resets the data.
 					if(cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.NORMAL) {
 						f_ShowDialog_StartGamePlay(m_OldChipID);
 					}

@@ -17,7 +17,7 @@ namespace UnityEngine
         public static string AssetsPath
         {
             get { return s_AssetsPath ?? (s_AssetsPath = Path.Combine(RepoRoot(), "Assets")); }
-            set { s_AssetsPath = value; }
+            set { s_AssetsPath = value; Resources.ClearCache(); }
         }
 
         // The folder Resources.Load reads from (default <Assets>/Resources).

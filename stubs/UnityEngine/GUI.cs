@@ -57,6 +57,7 @@ namespace UnityEngine
         public static bool Button(Rect position, string text)
         {
             s_Drawn.Add("[button] " + text);
+            s_LastLabel = string.Empty;   // a field after a button has no label of its own
             int i = s_PendingClicks.FindIndex(l => Key(l) == Key(text));
             if (i < 0) return false;
             s_PendingClicks.RemoveAt(i);
