@@ -31,6 +31,7 @@ public static class MainScene
         WWW.HostMap.Clear();
         foreach (string host in new[] { "graph.facebook.com", "files.example", "assets.example", "www.google.com" })
             WWW.HostMap[host] = "http://127.0.0.1:1099";
+        FB.Reset();   // a new start has no Facebook session
         string[] fb = (o.FacebookUser ?? "").Split(':');
         FB.LocalUserId = fb[0].Length > 0 ? fb[0] : null;
         FB.LocalUserName = fb.Length > 1 ? fb[1] : null;

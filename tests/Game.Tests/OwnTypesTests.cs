@@ -10,7 +10,7 @@ using Xunit;
 public class OwnTypesTests
 {
     // Sends one request through cServerConnector and runs frames until its network callback answers.
-    internal static RESPONSE_TYPE Send(cRequestDataBase request, out object body)
+    static RESPONSE_TYPE Send(cRequestDataBase request, out object body)
     {
         RESPONSE_TYPE? type = null;
         object reply = null;
@@ -21,7 +21,7 @@ public class OwnTypesTests
         return type.Value;
     }
 
-    internal static cRequestDataLogin FacebookLogin(string id, string token)
+    static cRequestDataLogin FacebookLogin(string id, string token)
     {
         return new cRequestDataLogin(false, 0) { m_CredentialType = CREDENTIAL_TYPE.FACEBOOK, m_ID = id, m_Token = token, m_UDID = "udid" };
     }
@@ -47,7 +47,6 @@ public class OwnTypesTests
     [Fact]
     public void AnUnknownTokenIsTokenInvalidAndWithoutFacebookTheGameGoesOffline()
     {
-        FB.Reset();   // a new start has no Facebook session (the scene setup does not reset the SDK)
         GameScene.BootToSplash();
         object body;
 

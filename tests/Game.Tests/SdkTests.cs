@@ -113,7 +113,6 @@ public class SdkTests
     [Fact]
     public void AFacebookLoginWithNoLocalUserIsRefused()
     {
-        FB.Reset();   // a new start has no Facebook session (the scene setup does not reset the SDK)
         GameScene.BootToSplash();   // no Facebook user set
 
         Assert.True(Engine.Tap("btn1_login_facebook"));
