@@ -40,7 +40,7 @@ namespace GameServer
 
         private class User
         {
-            public string m_ID, m_FbID, m_FbToken, m_Name;
+            public string m_ID, m_FbID, m_FbToken, m_Name, m_Game;
             public DateTime m_LastLogin;
             public HashSet<string> m_Friends = new HashSet<string>();
             public Dictionary<string, string> m_Profiles = new Dictionary<string, string>();   // filter (game) -> cloud JSON
@@ -323,6 +323,13 @@ namespace GameServer
             return user;
         }
 
+        // The id the game is given for a user: "facebook:<id>:<game>" (the friend list, the leaderboard, the messages'
+        // senders and the matched enemy share it, and cMessageDataManager.f_GetAvatar takes the id between two colons).
+        private static string f_PublicID(User user)
+        {
+            return user.m_ID + ":" + user.m_Game;
+        }
+
         private static string f_BookList(User user, string filter)
         {
             if (user.m_Profiles.TryGetValue(filter, out string json)
@@ -340,7 +347,7 @@ namespace GameServer
 
         private object f_HelperEntry(User user, string filter)
         {
-            return new { _id = user.m_ID, name = user.m_Name, last_login = f_Time(user.m_LastLogin), book_list = f_BookList(user, filter) };
+            return new { _id = f_PublicID(user), name = user.m_Name, last_login = f_Time(user.m_LastLogin), book_list = f_BookList(user, filter) };
         }
 
         //---------------- game API
@@ -365,6 +372,7 @@ namespace GameServer
                         m_Users[id] = user;
                     }
                     user.m_FbToken = f[2];
+                    user.m_Game = f[4];
                     user.m_LastLogin = DateTime.Now;
                     foreach (string old in m_Sessions.Where(s => s.Value == id).Select(s => s.Key).ToList())
                     {
@@ -424,8 +432,7 @@ namespace GameServer
             var list = m_Messages.Where(m => m.m_To == user.m_ID && m.m_Filter == filter).Select(m => new
             {
                 m_ID = m.m_ID,
-                // "facebook:<id>:<game>": cMessageDataManager.f_GetAvatar takes the id between two colons.
-                m_FromUserID = m.m_From + ":" + m.m_Filter,
+                m_FromUserID = f_PublicID(m_Users[m.m_From]),
                 m_FromUserName = m_Users[m.m_From].m_Name,
                 m_ToUserName = user.m_Name,
                 m_Body = new { body = m.m_Body },
@@ -513,8 +520,8 @@ namespace GameServer
             }
             bool onlyFriends = f_Get(p, "only_friend") == "1";
             var entries = board.Where(e => !onlyFriends || e.Key == user.m_ID || user.m_Friends.Contains(e.Key))
-                .OrderByDescending(e => e.Value).Select(e => new { id = e.Key, score = e.Value });
-            var me = new { id = user.m_ID, score = board.TryGetValue(user.m_ID, out int mine) ? mine : 0 };
+                .OrderByDescending(e => e.Value).Select(e => new { id = f_PublicID(m_Users[e.Key]), score = e.Value });
+            var me = new { id = f_PublicID(user), score = board.TryGetValue(user.m_ID, out int mine) ? mine : 0 };
             return R(SUCCESS, J(new { m_Data = new { me, entries } }));
         }
 
@@ -535,7 +542,7 @@ namespace GameServer
             }
             JsonObject reply = new JsonObject
             {
-                ["m_ID"] = enemy.m_ID,
+                ["m_ID"] = f_PublicID(enemy),
                 ["m_Name"] = enemy.m_Name,
                 ["m_LastLogin"] = f_Time(enemy.m_LastLogin),
                 ["m_UserData"] = userData,
