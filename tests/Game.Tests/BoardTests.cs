@@ -10,8 +10,8 @@ using Xunit;
 // the special gems' rules, and empty cells in the scans.
 public class BoardTests
 {
-    // LV4: counted in moves, a plain 8x8 map, no tutorial.
-    const int Level = 3;
+    // LV7: counted in moves, a plain 8x8 map, a random board (no tutorial layout).
+    const int Level = 6;
     static readonly Vector2i[] Steps = { new Vector2i(1, 0), new Vector2i(0, 1) };   // right, down
 
     static cGem[,] Board { get { return GS_GamePlay.Instance.gemMatrix; } }
