@@ -28,6 +28,7 @@ public static class MainScene
         if (o.PlayerPrefsPath != null) Engine.PlayerPrefsPath = o.PlayerPrefsPath;
         if (o.PersistentDataPath != null) Engine.PersistentDataPath = o.PersistentDataPath;
         Engine.Reset();
+        Engine.WaitForRequests = true;   // each frame waits for the requests of the frames before, so a run repeats
         WWW.HostMap.Clear();
         foreach (string host in new[] { "graph.facebook.com", "files.example", "assets.example", "www.google.com" })
             WWW.HostMap[host] = "http://127.0.0.1:1099";
@@ -59,7 +60,6 @@ public static class MainScene
                 cServerSettings admin = Add<cServerSettings>();
                 admin.m_NormalMapSettingText = Data("normal_map_setting.txt");
                 admin.m_ElementMapSettingText = Data("element_map_setting.txt");
-                Engine.WaitForRequests = true;   // frames run faster than real time: each frame waits for the portal's replies
                 return;
             case "mapeditor": Add<cMapGenerator>(); return;
             case "datagen": Add<cDataGenerator>(); return;

@@ -48,7 +48,6 @@ public static class Program
             catch (Exception e) { Console.WriteLine("game server not started (" + e.Message + "); using the one already running"); server = null; }
         }
 
-        Engine.WaitForRequests = true;  // each frame waits for the requests of the frames before, so a run repeats
         Engine.Log = Console.Error;   // the game's log goes to standard error; standard output is the screen
         MainScene.Build(options);
         Engine.Frames(1);

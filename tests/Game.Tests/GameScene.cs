@@ -21,7 +21,6 @@ public static class GameScene
         s_Server = new GameServer.Server("admin");
         s_Server.Start(new[] { 1099, 1088 });
         Engine.Log = null;
-        Engine.WaitForRequests = true;
         MainScene.Build(options);
     }
 
