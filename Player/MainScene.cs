@@ -88,8 +88,16 @@ public static class MainScene
         Add<cMain>();
     }
 
-    // A drag on the board from the cell (COL, ROW) one gem toward DIR, through the mouse input GS_GamePlay reads.
+    // A drag on the board from the cell (COL, ROW) one gem toward DIR, then the frames that handle it.
     public static void Swap(int column, int row, string direction)
+    {
+        Drag(column, row, direction);
+        Engine.Frames(ClickFrames);
+    }
+
+    // The drag of Swap, through the mouse input GS_GamePlay reads: button down, a frame, the move, a frame, and
+    // the button up queued for the next frame.
+    public static void Drag(int column, int row, string direction)
     {
         Vector2i center = cPositionController.Instance.f_ConvertLocationToCenterPosition(new Vector2i(column, row));
         Vector2i gem = cGlobalSettings.Instance._GemSize;
@@ -108,7 +116,6 @@ public static class MainScene
         Engine.MouseMove(to);
         Engine.Frame();
         Engine.MouseUp(0, to);
-        Engine.Frames(ClickFrames);
     }
 
     static T Add<T>() where T : Component

@@ -57,7 +57,7 @@ public class cGem
 	/// stone and trunk covers (28).
 	/// </summary>
 	private const int m_GemLayerOrder = 25;
-	private const int m_PlusLayerOrder = 26;
+	private const int m_PlusLayerOrder = (int)BOARD_GEM_LAYOUT.GEM_EFFECT;
 
 	#endregion //Members
 
@@ -158,10 +158,8 @@ public class cGem
 	/// A new gem, e.g. one generated above the board to drop in.
 	/// </summary>
 	public cGem(GEM_TYPE type)
+		: this()
 	{
-		m_Counter++;
-		m_ID = m_Counter;
-		m_GemSize = cGlobalSettings.Instance._GemSize;
 		f_Private_Initiation(type, false);
 	}
 
@@ -169,10 +167,8 @@ public class cGem
 	/// The gem of a board cell. A space cell holds no gem, so its state is NONE and nothing is drawn.
 	/// </summary>
 	public cGem(GEM_TYPE type, cMapItemInfo mapItemInfo)
+		: this()
 	{
-		m_Counter++;
-		m_ID = m_Counter;
-		m_GemSize = cGlobalSettings.Instance._GemSize;
 		f_Private_Initiation(type, f_Private_IsSpace(mapItemInfo));
 	}
 
@@ -408,11 +404,7 @@ public class cGem
 		if (state == GEM_INSIDE_STATE.BUSH || state == GEM_INSIDE_STATE.CACTUS_BOMB || state == GEM_INSIDE_STATE.ICE_SPIRIT)
 		{
 			// A blocker takes the whole cell, so a hint, glow or snow on the gem goes away.
-			f_Private_StopRestingStates();
-			if (m_VisibleState == GEM_VISIBLE_STATE.GLOW || m_VisibleState == GEM_VISIBLE_STATE.HINT)
-			{
-				m_VisibleState = GEM_VISIBLE_STATE.NORMAL;
-			}
+			f_Private_EndRestingStates();
 			m_PlusStateList.Clear();
 			if (isChangeGemType)
 			{
@@ -466,11 +458,7 @@ public class cGem
 				return;
 			}
 			// A frozen gem cannot glow, show a hint or bounce.
-			f_Private_StopRestingStates();
-			if (m_VisibleState == GEM_VISIBLE_STATE.GLOW || m_VisibleState == GEM_VISIBLE_STATE.HINT)
-			{
-				m_VisibleState = GEM_VISIBLE_STATE.NORMAL;
-			}
+			f_Private_EndRestingStates();
 		}
 		m_PlusStateList.Add(type);
 		f_Private_RefreshView();
@@ -595,11 +583,7 @@ public class cGem
 		{
 			return;
 		}
-		f_Private_StopRestingStates();
-		if (m_VisibleState == GEM_VISIBLE_STATE.GLOW || m_VisibleState == GEM_VISIBLE_STATE.HINT)
-		{
-			m_VisibleState = GEM_VISIBLE_STATE.NORMAL;
-		}
+		f_Private_EndRestingStates();
 		m_InsideState = GEM_INSIDE_STATE.BOMB_COMBO_BOMB;
 		cEffectController.Instance.f_Destroy_Normal_Gem_Effect(center, m_GemType, new CallBackFunc_EffectDone(f_CallBackFunc_BombingEffectDone));
 		f_Private_RefreshView();
@@ -768,6 +752,19 @@ public class cGem
 		if (m_VisibleState == GEM_VISIBLE_STATE.BOUNCE)
 		{
 			f_Private_StopBounce();
+		}
+	}
+
+	/// <summary>
+	/// Ends the resting states as f_Private_StopRestingStates does, and a GLOW or HINT gem is NORMAL
+	/// again.
+	/// </summary>
+	private void f_Private_EndRestingStates()
+	{
+		f_Private_StopRestingStates();
+		if (m_VisibleState == GEM_VISIBLE_STATE.GLOW || m_VisibleState == GEM_VISIBLE_STATE.HINT)
+		{
+			m_VisibleState = GEM_VISIBLE_STATE.NORMAL;
 		}
 	}
 

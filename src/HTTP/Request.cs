@@ -47,14 +47,7 @@ namespace HTTP
 
 		public void Send()
 		{
-			string uri = m_Uri;
-			Uri parsed;
-			string target;
-			if (Uri.TryCreate(uri, UriKind.Absolute, out parsed) && WWW.HostMap.TryGetValue(parsed.Host, out target))
-			{
-				uri = target.TrimEnd('/') + parsed.PathAndQuery;
-			}
-			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(m_Method.ToUpperInvariant()), uri);
+			HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(m_Method.ToUpperInvariant()), WWW.Map(m_Uri));
 			if (m_Form != null)
 			{
 				ByteArrayContent content = new ByteArrayContent(m_Form.data);
@@ -70,7 +63,7 @@ namespace HTTP
 				{
 					using (HttpResponseMessage reply = await s_Client.SendAsync(message).ConfigureAwait(false))
 					{
-						m_Response = new Response((int)reply.StatusCode, await reply.Content.ReadAsStringAsync().ConfigureAwait(false));
+						m_Response = new Response(await reply.Content.ReadAsStringAsync().ConfigureAwait(false));
 					}
 				}
 				catch (Exception)

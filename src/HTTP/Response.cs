@@ -1,16 +1,14 @@
 namespace HTTP
 {
 	/// <summary>
-	/// A server's reply to a Request: its status code and its body as text.
+	/// A server's reply to a Request: its body as text.
 	/// </summary>
 	public class Response
 	{
-		public int status;
 		public string Text;
 
-		public Response(int status, string text)
+		public Response(string text)
 		{
-			this.status = status;
 			this.Text = text;
 		}
 	}

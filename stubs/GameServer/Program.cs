@@ -13,18 +13,30 @@ namespace GameServer
             for (int i = 0; i < args.Length; i++)
             {
                 string value = i + 1 < args.Length ? args[i + 1] : null;
+                bool valid;
                 switch (args[i])
                 {
-                    case "--port-api" when int.TryParse(value, out apiPort):
-                    case "--port-admin" when int.TryParse(value, out adminPort):
-                    case "--admin-pass" when (password = value) != null:
-                        i++;
+                    case "--port-api":
+                        valid = int.TryParse(value, out apiPort);
+                        break;
+                    case "--port-admin":
+                        valid = int.TryParse(value, out adminPort);
+                        break;
+                    case "--admin-pass":
+                        password = value;
+                        valid = value != null;
                         break;
                     default:
-                        Console.Error.WriteLine("usage: GameServer [--port-api 1099] [--port-admin 1088] [--admin-pass PASSWORD]"
-                            + " (the password also from GAME_SERVER_ADMIN_PASS; default \"" + Server.c_DefaultAdminPassword + "\")");
-                        return 2;
+                        valid = false;
+                        break;
                 }
+                if (!valid)
+                {
+                    Console.Error.WriteLine("usage: GameServer [--port-api 1099] [--port-admin 1088] [--admin-pass PASSWORD]"
+                        + " (the password also from GAME_SERVER_ADMIN_PASS; default \"" + Server.c_DefaultAdminPassword + "\")");
+                    return 2;
+                }
+                i++;
             }
 
             Server server = new Server(password) { m_Log = Console.Out };

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Text;
@@ -14,6 +13,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using BigGustave;
 
 namespace GameServer
 {
@@ -705,7 +705,7 @@ namespace GameServer
             return J(new { gift_code = f_Get(p, "gift_code"), state, embed_data = code?.m_Embed });
         }
 
-        //---------------- a plain PNG (RGB, one colour from the name), built by hand
+        //---------------- a plain PNG (one opaque colour from the name)
         private static byte[] f_Png(int width, int height, string name)
         {
             int hash = 17;
@@ -713,60 +713,23 @@ namespace GameServer
             {
                 hash = hash * 31 + ch;
             }
-            byte[] raw = new byte[height * (1 + width * 3)];
+            byte r = (byte)(64 + (hash & 0x7F));
+            byte g = (byte)(64 + ((hash >> 8) & 0x7F));
+            byte b = (byte)(64 + ((hash >> 16) & 0x7F));
+            // with an (opaque) alpha channel: without one, the package writes a 4-bit palette that is cut short on odd widths
+            PngBuilder png = PngBuilder.Create(width, height, true);
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
-                    int at = y * (1 + width * 3) + 1 + x * 3;
-                    raw[at] = (byte)(64 + (hash & 0x7F));
-                    raw[at + 1] = (byte)(64 + ((hash >> 8) & 0x7F));
-                    raw[at + 2] = (byte)(64 + ((hash >> 16) & 0x7F));
+                    png.SetPixel(new Pixel(r, g, b, 255, false), x, y);
                 }
             }
-            MemoryStream zipped = new MemoryStream();
-            using (ZLibStream zlib = new ZLibStream(zipped, CompressionLevel.Optimal, true))
+            using (MemoryStream stream = new MemoryStream())
             {
-                zlib.Write(raw, 0, raw.Length);
+                png.Save(stream);
+                return stream.ToArray();
             }
-            MemoryStream png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            byte[] header = new byte[13];
-            f_PutInt(header, 0, width);
-            f_PutInt(header, 4, height);
-            header[8] = 8;   // bit depth
-            header[9] = 2;   // colour type RGB
-            f_Chunk(png, "IHDR", header);
-            f_Chunk(png, "IDAT", zipped.ToArray());
-            f_Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        private static void f_PutInt(byte[] bytes, int at, int value)
-        {
-            bytes[at] = (byte)(value >> 24);
-            bytes[at + 1] = (byte)(value >> 16);
-            bytes[at + 2] = (byte)(value >> 8);
-            bytes[at + 3] = (byte)value;
-        }
-
-        private static void f_Chunk(MemoryStream png, string type, byte[] data)
-        {
-            byte[] chunk = new byte[data.Length + 12];
-            f_PutInt(chunk, 0, data.Length);
-            Encoding.ASCII.GetBytes(type, 0, 4, chunk, 4);
-            Array.Copy(data, 0, chunk, 8, data.Length);
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < data.Length + 8; i++)
-            {
-                crc ^= chunk[i];
-                for (int k = 0; k < 8; k++)
-                {
-                    crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-                }
-            }
-            f_PutInt(chunk, data.Length + 8, (int)~crc);
-            png.Write(chunk, 0, chunk.Length);
         }
     }
 }

@@ -10,24 +10,9 @@ public delegate void InitDelegate();
 public delegate void HideUnityDelegate(bool isUnityShown);
 public delegate void FacebookDelegate(FBResult result);
 
-// The kind of an app request ("send", "askfor", "turn"); the game passes none.
+// The kind of an app request (the SDK's parameter type); the game passes none.
 public sealed class OGActionType
 {
-    public static readonly OGActionType Send = new OGActionType("send");
-    public static readonly OGActionType AskFor = new OGActionType("askfor");
-    public static readonly OGActionType Turn = new OGActionType("turn");
-
-    readonly string m_Name;
-
-    OGActionType(string name)
-    {
-        m_Name = name;
-    }
-
-    public override string ToString()
-    {
-        return m_Name;
-    }
 }
 
 public class FBResult

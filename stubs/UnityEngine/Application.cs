@@ -12,12 +12,9 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 
-        // The last URL the game asked to open (there is no browser here); it is logged.
-        public static string LastOpenedURL { get; private set; }
-
+        // There is no browser here: the URL the game asks to open is logged.
         public static void OpenURL(string url)
         {
-            LastOpenedURL = url;
             Debug.Log("Application.OpenURL: " + url);
         }
 
@@ -40,22 +37,17 @@ namespace UnityEngine
     {
         public static float time { get { return (float)Engine.s_Time; } }
         public static float deltaTime { get { return Engine.TimeStep; } }
-        public static float fixedDeltaTime { get { return Engine.TimeStep; } }
-        public static int frameCount { get { return Engine.s_FrameCount; } }
     }
 
     public static class Debug
     {
         public static void Log(object message) { Write("", message); }
-        public static void LogWarning(object message) { Write("Warning: ", message); }
 
         public static void LogError(object message)
         {
             Engine.Errors.Add(message == null ? "Null" : message.ToString());
             Write("Error: ", message);
         }
-
-        public static void LogException(Exception exception) { Engine.ReportException(exception); }
 
         // Pauses the editor in Unity; here it is logged.
         public static void Break() { Write("", "Debug.Break"); }

@@ -6,7 +6,6 @@ namespace UnityEngine
         float m_OrthographicSize = 5f;
 
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public bool orthographic { get { return true; } set { } }
         public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
         // The first enabled camera on an active object tagged "MainCamera".

@@ -30,7 +30,6 @@ namespace UnityEngine
         // The Unity 4 shortcut properties.
         public Renderer renderer { get { return m_GameObject.GetComponent<Renderer>(); } }
         public Camera camera { get { return m_GameObject.GetComponent<Camera>(); } }
-        public ParticleSystem particleSystem { get { return m_GameObject.GetComponent<ParticleSystem>(); } }
 
         // Engine components copy their own state when they are cloned by Instantiate.
         internal virtual void OnCloned() { }

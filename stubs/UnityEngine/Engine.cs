@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Engine
     {
         // ---- settings ----
-        static string s_AssetsPath, s_ResourcesRoot, s_PersistentDataPath, s_PlayerPrefsPath;
+        static string s_AssetsPath, s_PersistentDataPath, s_PlayerPrefsPath;
 
         // The Assets/ folder (Application.dataPath): <repo>/Assets, the repo being the folder holding Game.sln.
         public static string AssetsPath
@@ -20,11 +20,10 @@ namespace UnityEngine
             set { s_AssetsPath = value; Resources.ClearCache(); }
         }
 
-        // The folder Resources.Load reads from (default <Assets>/Resources).
-        public static string ResourcesRoot
+        // The folder Resources.Load reads from: <Assets>/Resources.
+        internal static string ResourcesRoot
         {
-            get { return s_ResourcesRoot ?? Path.Combine(AssetsPath, "Resources"); }
-            set { s_ResourcesRoot = value; Resources.ClearCache(); }
+            get { return Path.Combine(AssetsPath, "Resources"); }
         }
 
         // Application.persistentDataPath (created when read).
@@ -49,7 +48,7 @@ namespace UnityEngine
         public static string DeviceUniqueIdentifier = "0123456789abcdef0123456789abcdef";
         public static int ScreenWidth = 640;
         public static int ScreenHeight = 960;
-        public static float TimeStep = 1f / 30f;            // Time.deltaTime and Time.fixedDeltaTime
+        public static float TimeStep = 1f / 30f;            // Time.deltaTime
         public static int RandomSeed = 1;
 
         // When true, each frame waits (up to RequestTimeoutSeconds) for the WWW requests started in earlier
@@ -99,8 +98,6 @@ namespace UnityEngine
         }
 
         // ---- frame loop ----
-        public static int FrameCount { get { return s_FrameCount; } }
-
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
 
         // Runs frames until the condition holds (checked before each frame); returns whether it did.
@@ -366,21 +363,11 @@ namespace UnityEngine
 
         // ---- input injection (queued; each frame applies the next queued change at its start) ----
 
-        public static int PendingInput { get { return Input.Pending; } }
-
         // A touch in the given phase on the object: Physics2D.Raycast hits it while it is active and has a Collider2D.
-        public static void Touch(GameObject target, TouchPhase phase) { Input.Queue(() => Input.SetTouch(target, phase)); }
+        static void Touch(GameObject target, TouchPhase phase) { Input.Queue(() => Input.SetTouch(target, phase)); }
 
-        // The same on the first active object of that name (or path "parent/child"); false when there is none.
-        public static bool Touch(string name, TouchPhase phase)
-        {
-            GameObject go = Find(name);
-            if (go == null) return false;
-            Touch(go, phase);
-            return true;
-        }
-
-        // Touch began, a frame, touch ended, a frame. False (and no frames) when there is no such active object.
+        // Touch began, a frame, touch ended, a frame on the first active object of that name (or path
+        // "parent/child"). False (and no frames) when there is no such active object.
         public static bool Tap(string name)
         {
             GameObject go = Find(name);

@@ -32,7 +32,7 @@ namespace UnityEngine
 
         internal static void EndPass()
         {
-            if (s_Drawn.Count > 0 || s_LastDrawn.Count > 0) s_LastDrawn = s_Drawn;
+            s_LastDrawn = s_Drawn;
             s_PendingClicks.Clear();
             s_PendingTyping.Clear();
         }

@@ -142,6 +142,5 @@ namespace UnityEngine
         // The Unity 4 shortcut properties.
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
     }
 }

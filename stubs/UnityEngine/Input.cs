@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (touches, mouse, keys), set by the driver's commands (Engine.Touch,
+// Stand-in for the Unity engine: Input (touches, mouse, keys), set by the driver's commands (Engine.Tap,
 // Engine.MouseDown/Up/Move, Engine.KeyDown) for the next frame.
 using System;
 using System.Collections.Generic;
@@ -33,15 +33,11 @@ namespace UnityEngine
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
         public static Vector3 mousePosition { get { return s_MousePosition; } }
-        public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && s_Held[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && s_Down[button]; }
         public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && s_Up[button]; }
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
 
         internal static void Queue(Action apply) { s_Queue.Enqueue(apply); }
-
-        // The number of queued input changes not yet applied (one is applied a frame).
-        internal static int Pending { get { return s_Queue.Count; } }
 
         internal static void BeginFrame()
         {
@@ -102,18 +98,15 @@ namespace UnityEngine
                 Vector2 expected = cam.ScreenToWorldPoint(Input.GetTouch(0).position);
                 if ((expected - origin).magnitude > 1e-3f) return new RaycastHit2D();
             }
-            return new RaycastHit2D { m_Collider = col, m_Point = origin };
+            return new RaycastHit2D { m_Collider = col };
         }
     }
 
     public struct RaycastHit2D
     {
         internal Collider2D m_Collider;
-        internal Vector2 m_Point;
 
-        public Collider2D collider { get { return m_Collider; } }
         public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-        public Vector2 point { get { return m_Point; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
     }
 
@@ -132,7 +125,6 @@ namespace UnityEngine
 
         public string text { get { return m_Text; } set { m_Text = value; } }
         public bool done { get { return m_Done; } }
-        public bool active { get { return s_Open == this && !m_Done; } set { } }
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType)
         {

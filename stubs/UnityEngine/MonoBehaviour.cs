@@ -56,8 +56,6 @@ namespace UnityEngine
             return m;
         }
 
-        internal static bool Has(MonoBehaviour mb, string name) { return Find(mb.GetType(), name) != null; }
-
         // Calls the message when the script has it; returns whether it had it. An exception thrown by the
         // script is logged and the engine goes on, as in Unity.
         internal static bool Send(MonoBehaviour mb, string name, object arg = null)

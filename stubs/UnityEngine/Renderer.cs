@@ -32,8 +32,6 @@ namespace UnityEngine
             set { m_Material = value; m_MaterialIsInstance = value != null; }
         }
 
-        public Material sharedMaterial { get { return m_Material; } set { m_Material = value; m_MaterialIsInstance = false; } }
-
         internal override void OnCloned() { m_MaterialIsInstance = false; }
     }
 
@@ -87,7 +85,6 @@ namespace UnityEngine
     public class Material : Object
     {
         Color m_Color = Color.white;
-        Texture m_MainTexture;
         int m_RenderQueue = 2000;
         readonly System.Collections.Generic.Dictionary<int, Texture> m_Textures = new System.Collections.Generic.Dictionary<int, Texture>();
 
@@ -97,20 +94,17 @@ namespace UnityEngine
         {
             name = source.name;
             m_Color = source.m_Color;
-            m_MainTexture = source.m_MainTexture;
             m_RenderQueue = source.m_RenderQueue;
             foreach (var p in source.m_Textures) m_Textures[p.Key] = p.Value;
         }
 
         public Color color { get { return m_Color; } set { m_Color = value; } }
-        public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
         public int renderQueue { get { return m_RenderQueue; } set { m_RenderQueue = value; } }
 
-        // The int form (a property id) is the one the scripts call; 0 is taken as the main texture.
+        // The int form (a property id) is the one the scripts call.
         public void SetTexture(int nameID, Texture texture)
         {
             m_Textures[nameID] = texture;
-            if (nameID == 0) m_MainTexture = texture;
         }
     }
 }

@@ -112,20 +112,16 @@ namespace UnityEngine
     {
         Texture2D m_Texture;
         Rect m_Rect;
-        Vector2 m_Pivot;
-        float m_PixelsPerUnit = 100f;
 
         public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-        public Vector2 pivot { get { return m_Pivot; } }
-        public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             if (texture == null) { Debug.LogError("Sprite.Create: the texture is null"); return null; }
-            return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = pivot, m_PixelsPerUnit = pixelsPerUnit };
+            return new Sprite { m_Texture = texture, m_Rect = rect };
         }
 
         // A blank sprite under the asked name (sprites named in views and atlases: there is no art).

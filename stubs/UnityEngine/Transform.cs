@@ -21,9 +21,7 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
-
-        public void SetParent(Transform newParent, bool worldPositionStays)
+        void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (newParent == this) return;
             for (Transform t = newParent; t != null; t = t.m_Parent)
@@ -45,9 +43,6 @@ namespace UnityEngine
         }
 
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
-
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }

@@ -86,8 +86,8 @@ namespace UnityEngine
             return new WWW(url);
         }
 
-        // The URL after the host map.
-        internal static string Map(string url)
+        // The URL after the host map (also used by the game's HTTP.Request).
+        public static string Map(string url)
         {
             if (!Uri.TryCreate(url, UriKind.Absolute, out Uri u) || u.Scheme != "http" && u.Scheme != "https") return url;
             if (!HostMap.TryGetValue(u.Host, out string target)) return url;
@@ -148,23 +148,11 @@ namespace UnityEngine
             }
         }
 
-        // The number of request tasks not yet ended.
-        public static int InFlight { get { lock (s_InFlight) return s_InFlight.Count; } }
-
         public string url { get { return m_Url; } }
         public bool isDone { get { return m_Done; } }
         public string error { get { return m_Done ? m_Error : null; } }
-        public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
 
-        public string text
-        {
-            get
-            {
-                if (!m_Done) return string.Empty;
-                int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
-                return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
-            }
-        }
+        public string text { get { return m_Done ? TextAsset.Utf8Text(m_Bytes) : string.Empty; } }
 
         // The downloaded image; a texture that is not an image reads as Unity's error texture (8x8).
         public Texture2D texture

@@ -147,11 +147,7 @@ public class BoardTests
         int moves = Moves, score = Score;
 
         // The Player's drag, watched frame by frame so the slide out and back is seen.
-        Vector2i center = cPositionController.Instance.f_ConvertLocationToCenterPosition(a);
-        Vector2i size = cGlobalSettings.Instance._GemSize;
-        Vector2 from = new Vector2(center.x, Screen.height - center.y);
-        Vector2 to = new Vector2(from.x + step.x * size.width, from.y - step.y * size.height);
-        Engine.MouseDown(0, from); Engine.Frame(); Engine.MouseMove(to); Engine.Frame(); Engine.MouseUp(0, to);
+        MainScene.Drag(a.x, a.y, Dir(step));
         Assert.True(Engine.FramesUntil(() => !Same(first.positionTopLeft, home), 30), "the gem never moved");
         Assert.True(Engine.FramesUntil(() => Idle() && Same(first.positionTopLeft, home), 60), "the gem did not slide back");
 

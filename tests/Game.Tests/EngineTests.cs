@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 // The engine behaviours the game's own code rests on, each through the game's classes: button clicks by
-// Animator events, coroutines waiting on WWW, Instantiate of views, Destroy, Start, PlayerPrefs with
-// OnApplicationPause, particles that stop by themselves, and Time's fixed step.
+// Animator events, coroutines waiting on WWW, Instantiate of views, Destroy, Start, particles that stop by
+// themselves, and Time's fixed step (PlayerPrefs with OnApplicationPause: SdkTests' local save test).
 public class EngineTests
 {
     static string Text(string path)
@@ -123,25 +123,6 @@ public class EngineTests
         Assert.Equal(sound, Engine.Find("dialog_setting(Clone)/btn4_sound").GetComponent<cButtonController>().userState);
         Assert.Equal(music, Engine.Find("dialog_setting(Clone)/btn4_music").GetComponent<cButtonController>().userState);
         Assert.Empty(Engine.Exceptions);
-    }
-
-    // ---- PlayerPrefs and OnApplicationPause ----
-
-    [Fact]
-    public void PausingOnTheWorldMapSavesSoTheNextBootHasTheCoins()
-    {
-        SceneOptions options = new SceneOptions();
-        GameScene.BootToSplash(options);
-        cMain.Instance.f_ChangeGameState(GAME_STATE.WORLDMAP);
-        Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP, 300), "no world map");
-        Engine.Frames(10);
-        int coins = cDataManager.Instance._totalCoins + 123;
-        cDataManager.Instance.f_AddCoins(123);
-
-        Engine.Pause(true);   // cMain.OnApplicationPause(true) saves on the world map
-
-        GameScene.BootToSplash(options);   // a new start with the same PlayerPrefs file
-        Assert.Equal(coins, cDataManager.Instance._totalCoins);
     }
 
     // ---- particles and Time ----

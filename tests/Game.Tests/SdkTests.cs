@@ -36,12 +36,15 @@ public class SdkTests
     {
         SceneOptions options = new SceneOptions();   // Boot fills in its PlayerPrefs path; the restarts reuse it
         GameScene.BootToSplash(options);
+        cMain.Instance.f_ChangeGameState(GAME_STATE.WORLDMAP);
+        Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP, 300), "no world map");
+        Engine.Frames(10);
         cDataManager data = cDataManager.Instance;
         int coins = data._totalCoins;
         data.f_AddCoins(250);
         data.m_StarManager.f_SetStarAtLevel(0, STAR_TYPE.STAR_3);
         data.m_StarManager.f_SetStarAtLevel(1, STAR_TYPE.STAR_1);
-        data.f_Public_SaveDataToLocal();
+        Engine.Pause(true);   // cMain.OnApplicationPause(true) saves on the world map
 
         GameScene.BootToSplash(options);
         data = cDataManager.Instance;
