@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -18,29 +17,15 @@ public class BoardTests
     static int W { get { return Board.GetLength(0); } }
     static int H { get { return Board.GetLength(1); } }
 
-    // Neither GS_GamePlay nor cMain shows in public that it waits for the player, so their states are read here.
-    static readonly FieldInfo s_State = typeof(GS_GamePlay).GetField("m_GameState", BindingFlags.NonPublic | BindingFlags.Instance);
-    static readonly FieldInfo s_Loading = typeof(cMain).GetField("m_LoadingState", BindingFlags.NonPublic | BindingFlags.Instance);
-    static bool Idle() { return s_State.GetValue(GS_GamePlay.Instance).ToString() == "STEP04_USER_DRAG_AND_DROP"; }
+    static bool Idle() { return GameScene.Idle(); }
 
     static int Moves { get { return (int)GS_GamePlay.Instance.m_MoveTimeSupporter.remainMove; } }
     // The shown score; blank until the first points.
     static int Score { get { string t = Engine.Find("txt_scores_number").GetComponent<TextMesh>().text; return t == "" ? 0 : int.Parse(t); } }
 
-    // Splash, play now, then the level's start dialog and its play button, as a chip on the world map opens it.
     static void OpenLevel()
     {
-        GameScene.BootToSplash();
-        Assert.True(Engine.Tap("gui_splash(Clone)/btn1_playnow"));
-        // cMain passes touches on only once the world map has loaded.
-        Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP
-            && s_Loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 300), "no world map");
-        cDataManager.Instance.m_BoosterDataManager.f_ResetStartUpBooster();
-        cDataManager.Instance.m_GameplayDataManager.f_SetPlayingLevel_ForNormalGameplay(Level);
-        cDialogController.Instance.f_ShowDialog_StartGamePlay(Level);
-        Assert.True(Engine.FramesUntil(() => Engine.Find("btn1_play") != null, 100), "no start dialog");
-        Assert.True(Engine.Tap("btn1_play"));
-        Assert.True(Engine.FramesUntil(Idle, 600), "the board never waited for a move");
+        GameScene.OpenLevel(Level);
         Assert.True(Moves > 0, "not a level counted in moves");
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -29,5 +30,46 @@ public static class GameScene
     {
         Boot(options);
         Assert.True(Engine.FramesUntil(() => Engine.Find("gui_splash(Clone)/btn1_playnow") != null, 200), "no splash screen");
+    }
+
+    // Splash, then play now as a guest, until the world map has loaded (cMain passes touches on only then).
+    public static void BootToWorldMap(SceneOptions options = null)
+    {
+        BootToSplash(options);
+        Tap("gui_splash(Clone)/btn1_playnow");
+        Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP
+            && s_Loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 300), "no world map");
+    }
+
+    // The level's start dialog and its play button, as a chip on the world map opens it, until the board waits.
+    public static void OpenLevel(int level)
+    {
+        BootToWorldMap();
+        cDataManager.Instance.m_BoosterDataManager.f_ResetStartUpBooster();
+        cDataManager.Instance.m_GameplayDataManager.f_SetPlayingLevel_ForNormalGameplay(level);
+        cDialogController.Instance.f_ShowDialog_StartGamePlay(level);
+        Assert.True(Engine.FramesUntil(() => Engine.Find("btn1_play") != null, 100), "no start dialog");
+        Tap("btn1_play");
+        Assert.True(Engine.FramesUntil(Idle, 600), "the board never waited for a move");
+    }
+
+    // Neither GS_GamePlay nor cMain shows in public that it waits for the player, so their states are read here.
+    static readonly FieldInfo s_State = typeof(GS_GamePlay).GetField("m_GameState", BindingFlags.NonPublic | BindingFlags.Instance);
+    static readonly FieldInfo s_Loading = typeof(cMain).GetField("m_LoadingState", BindingFlags.NonPublic | BindingFlags.Instance);
+    public static bool Idle() { return s_State.GetValue(GS_GamePlay.Instance).ToString() == "STEP04_USER_DRAG_AND_DROP"; }
+
+    // A tap on the active object NAME (or a path ending parent/NAME), then the frames that deliver the click.
+    public static void Tap(string name)
+    {
+        Assert.True(Engine.Tap(name), "no active " + name);
+        Engine.Frames(MainScene.ClickFrames);
+    }
+
+    // The text shown by the TextMesh of the object at PATH.
+    public static string Text(string path)
+    {
+        GameObject go = Engine.Find(path);
+        Assert.True(go != null, "no " + path);
+        return go.GetComponent<TextMesh>().text;
     }
 }
