@@ -108,11 +108,11 @@ public partial class cDialogController : MonoBehaviour
                     m_BuyMoreMove_TextControl.f_SetValue(m_BuyMoreMove_CountDown.ToString());
                 }
 
-                // This runs every frame while the dialog is OUT_OF_MOVE. Because the text control
-                // is null-checked only for the tick, a count that already sits at zero still
-                // triggers the failure path as soon as the dialog opens.
+                // This runs every frame while the dialog is OUT_OF_MOVE. A count that has run out
+                // is set back to its start, so the next OUT_OF_MOVE does not fail as it opens.
                 if (m_BuyMoreMove_CountDown == 0)
                 {
+                    m_BuyMoreMove_CountDown = 10;
                     cSoundController.Instance.f_PlayMusic("lose", true);
                     // The current dialog must be removed first, because f_ShowDialog refuses to
                     // open anything while m_DialogType is not NONE.

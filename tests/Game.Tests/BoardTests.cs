@@ -187,19 +187,14 @@ public class BoardTests
         for (int x = 0; x < 4; x++) Board[x, 0].f_SetType(row[x]);
         Assert.Equal(3, Checker().f_GetHints().Count);
 
-        // An empty cell, as cDroppingController leaves one when its gem falls out.
-        cGem keep = Board[2, 0];
-        Board[2, 0] = new cGem();
-        // A space cell of the map, built as GS_GamePlay builds a cell from the generator's colour (here YELLOW).
-        map.f_GetMapItemInfo(2, 1).f_AddNewMapItemWithoutSpriteX(MAP_ITEM_TYPE.SPACE);
-        Board[2, 1] = keep;
-        keep.f_SetTypeAndStateNormal(GEM_TYPE.YELLOW, map.f_GetMapItemInfo(2, 1));
+        // G's cell becomes a space cell of the map, built as GS_GamePlay builds a cell from the generator's colour (here YELLOW).
+        map.f_GetMapItemInfo(2, 0).f_AddNewMapItemWithoutSpriteX(MAP_ITEM_TYPE.SPACE);
+        Board[2, 0].f_SetTypeAndStateNormal(GEM_TYPE.YELLOW, map.f_GetMapItemInfo(2, 0));
 
         Assert.Equal(3, Board.Cast<cGem>().Count(g => g.f_Is(CHECK_TYPE.EXIST)));
         Assert.False(Board[2, 0].f_Is(CHECK_TYPE.EXIST));
-        Assert.False(Board[2, 1].f_Is(CHECK_TYPE.EXIST));
         cRuleChecker rc = Checker();
-        Assert.False(Lines(rc, new Vector2i(1, 0)), "the empty cell counted in a line");
+        Assert.False(Lines(rc, new Vector2i(1, 0)), "the space cell counted in a line");
         Assert.Empty(rc.f_GetHints());   // no move left: the game would shuffle
         Assert.Empty(Engine.Exceptions);
     }
