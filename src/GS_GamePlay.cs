@@ -1763,6 +1763,17 @@ public class GS_GamePlay : MonoBehaviour
     {
         GEM_TYPE[,] t_GemDataTypeArray = cDataManager.Instance.m_GameplayDataManager.f_GenerateGemData();
 
+        //CHECK TUTORIAL
+        if (cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.NORMAL)
+        {
+            int t_PlayingLevel = cDataManager.Instance.m_GameplayDataManager.f_GetPlayingLevel();
+            // These levels use fixed tutorial layouts, which replace the random board; the
+            // special-gem booster below is placed on them.
+            if (t_PlayingLevel < 5 || t_PlayingLevel == 10 || t_PlayingLevel == 12 || t_PlayingLevel == 8 || t_PlayingLevel == 32 || t_PlayingLevel == 29 || t_PlayingLevel == 36 || t_PlayingLevel == 38 || t_PlayingLevel == 25)
+            {
+                t_GemDataTypeArray = cTutorialController.Instance.f_GetGemTypeArray(t_PlayingLevel);
+            }
+        }
         // STAR
         if (cDataManager.Instance.m_BoosterDataManager.f_IsUseStartUpBooster(BOOSTER_TYPE.SPECIAL_GEM))
         {
@@ -1814,17 +1825,6 @@ public class GS_GamePlay : MonoBehaviour
         if (cDataManager.Instance.m_BoosterDataManager.f_IsUseStartUpBooster(BOOSTER_TYPE.ADD_MORE_MANA))
         {
             f_AddMana(300);
-        }
-        //CHECK TUTORIAL
-        if (cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.NORMAL)
-        {
-            int t_PlayingLevel = cDataManager.Instance.m_GameplayDataManager.f_GetPlayingLevel();
-            // These levels use fixed tutorial layouts, which replace the random board and the
-            // special-gem booster placed above.
-            if (t_PlayingLevel < 5 || t_PlayingLevel == 10 || t_PlayingLevel == 12 || t_PlayingLevel == 8 || t_PlayingLevel == 32 || t_PlayingLevel == 29 || t_PlayingLevel == 36 || t_PlayingLevel == 38 || t_PlayingLevel == 25)
-            {
-                t_GemDataTypeArray = cTutorialController.Instance.f_GetGemTypeArray(t_PlayingLevel);
-            }
         }
         bool t_IsGenerateBringDownedItem = false;
         for (int y = 0; y < m_BoardSize.height; y++)

@@ -149,4 +149,97 @@ public class LevelTests
         Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP && Engine.Find("chip_01/chip_0star") != null, 300), "not back on the map");
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void TheBoardLoadsTheLevelsMapTilesLayoutTargetsMovesAndMonster()
+    {
+        StartDialog();
+        Play();
+        cGameplayDataManager level = Data.m_GameplayDataManager;
+
+        // map1's texture: a 6x6 field of gem tiles inside a frame of space tiles
+        Assert.NotNull(Engine.Find("gui_action_phase0(Clone)/dummy_board"));
+        string[] tiles = Engine.Find("parent").transform.Cast<Transform>().Select(t => t.name).ToArray();
+        Assert.Equal(36, tiles.Count(n => n.StartsWith("gui_026square")));
+        Assert.Equal(28, tiles.Count(n => n.StartsWith("gui_027square_space")));
+        // level 1's fixed layout on the gem cells
+        GEM_TYPE[,] layout = cTutorialController.Instance.f_GetGemTypeArray(0);
+        for (int x = 0; x < Board.GetLength(0); x++)
+            for (int y = 0; y < Board.GetLength(1); y++)
+                if (GS_GamePlay.Instance.map.f_IsCanMatchType(x, y)) Assert.Equal(layout[x, y], Board[x, y].gemType);
+
+        // the level line's targets, moves and monster with its skill countdown
+        var targets = level.f_GetCurrentCollectDataList();
+        Assert.NotEmpty(targets);
+        for (int i = 0; i < targets.Count; i++)
+            Assert.Equal(targets[i].m_TotalNumber.ToString(), GameScene.Text("group_target2/txt_target_number" + i));
+        Assert.Equal(level.f_GetData_PlayingLevel().m_NumberOfMoves.ToString(), GameScene.Text("txt_moves_number"));
+        MONSTER_SKILL_INFO monster = level.f_GetMonsterSkillInfo(0);
+        Assert.Equal(monster.m_Turn.ToString(), GameScene.Text("monster" + monster.m_MonsterID + "(Clone)/monster/txt_skill_turn"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // Start-up boosters: a tap reserves 500 coins (check mark), a second tap gives them back, too few coins open
+    // the coin shop; Play charges them and the bought boosters act on the board (level 1's fixed layout too).
+    [Fact]
+    public void StartUpBoostersAreReservedRefundedRefusedThenChargedAtPlayAndActOnTheBoard()
+    {
+        StartDialog(1000);
+        Func<int, bool> check = g => Engine.Find("group" + g + "/start_game_booster_a/btn1_buy_booster" + g + "/gui_check") != null;
+        GameScene.Tap("btn1_buy_booster3");
+        Assert.True(check(3), "+5 moves not checked");
+        GameScene.Tap("btn1_buy_booster3");
+        Assert.False(check(3), "+5 moves not refunded");
+        GameScene.Tap("btn1_buy_booster1");
+        GameScene.Tap("btn1_buy_booster2");
+        Assert.True(check(1) && check(2), "mana and special gem not checked");
+        GameScene.Tap("btn1_buy_booster3");   // a third 500 with 1000 coins
+        Assert.True(WaitFor(DIALOG_TYPE.BUY_MORE_COIN, 30), "no coin shop: " + Dialog);
+        GameScene.Tap("btn1_close");
+        Assert.True(WaitFor(DIALOG_TYPE.START_GAMEPLAY, 30), "not back to the start dialog: " + Dialog);
+        Assert.True(check(1) && check(2) && !check(3), "the checks changed");
+        GameScene.Tap("btn1_buy_booster1");
+        GameScene.Tap("btn1_buy_booster3");
+        Assert.Equal(1000, Data._totalCoins);
+
+        Play();
+        Assert.Equal(0, Data._totalCoins);
+        Assert.Equal(Data.m_GameplayDataManager.f_GetData_PlayingLevel().m_NumberOfMoves + 5, Moves);
+        Assert.Equal("0", GameScene.Text("txt_mp"));
+        // one special gem on the layout's gem cells
+        Assert.Single(Board.Cast<cGem>(), g => g.f_Is(CHECK_TYPE.CAN_BE_MATCH) && !cConverter.Instance.f_IsBasicType(g.gemType));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // The in-game menu: resume, the back key, settings, retry (the start dialog again), exit (the world map).
+    [Fact]
+    public void TheInGameMenuResumesShowsSettingsRetriesAndExitsAndTheBackKeyOpensIt()
+    {
+        StartDialog();
+        Play();
+        GameScene.Tap("btn1_igm");
+        Assert.True(WaitFor(DIALOG_TYPE.IN_GAME_MENU, 30), "no menu");
+        GameScene.Tap("btn1_resume");
+        Assert.True(WaitFor(DIALOG_TYPE.NONE, 30), "the menu stayed");
+        Engine.KeyDown(KeyCode.Escape);
+        Assert.True(WaitFor(DIALOG_TYPE.IN_GAME_MENU, 30), "the back key opened no menu");
+        GameScene.Tap("btn1_igm_setting");
+        Assert.True(WaitFor(DIALOG_TYPE.SETTING, 30), "no settings");
+        GameScene.Tap("btn1_close");
+        Assert.True(WaitFor(DIALOG_TYPE.NONE, 30), "the settings stayed");
+
+        GameScene.Tap("btn1_igm");
+        GameScene.Tap("btn1_try_again");
+        Assert.True(WaitFor(DIALOG_TYPE.RETRY_CONFIRM, 30), "no retry confirm");
+        GameScene.Tap("btn1_exit_confirm");
+        Assert.True(WaitFor(DIALOG_TYPE.START_GAMEPLAY, 30), "no start dialog on retry");
+        Play();
+
+        GameScene.Tap("btn1_igm");
+        GameScene.Tap("btn1_igm_exit");
+        Assert.True(WaitFor(DIALOG_TYPE.EXIT_CONFIRM, 30), "no exit confirm");
+        GameScene.Tap("btn1_exit_confirm");
+        Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP && Engine.Find("chip_01/chip_0star") != null, 300), "not back on the map");
+        Assert.Empty(Engine.Exceptions);
+    }
 }
