@@ -8,32 +8,40 @@ using Xunit;
 // with holes, counted in moves), with the tutorial done.
 public class LevelTests
 {
-    static cGem[,] Board { get { return GS_GamePlay.Instance.gemMatrix; } }
-    static DIALOG_TYPE Dialog { get { return cDialogController.Instance.f_Public_GetCurrentDialogType(); } }
+    internal static cGem[,] Board { get { return GS_GamePlay.Instance.gemMatrix; } }
+    internal static DIALOG_TYPE Dialog { get { return cDialogController.Instance.f_Public_GetCurrentDialogType(); } }
     static int Moves { get { return (int)GS_GamePlay.Instance.m_MoveTimeSupporter.remainMove; } }
-    static cDataManager Data { get { return cDataManager.Instance; } }
+    internal static cDataManager Data { get { return cDataManager.Instance; } }
 
-    // The world map of a guest who has done the tutorial, then chip 1's start dialog.
-    static void StartDialog(int coins = 0)
+    // The world map of a guest who has done the tutorial (and the SETUP given), then the start dialog of level 1
+    // by its chip, or of another level as its chip opens it.
+    internal static void StartDialog(int coins = 0, int level = 0, Action setup = null)
     {
         GameScene.BootToWorldMap();
         cTutorialController.Instance.f_TurnOffTutorial();
         cTutorialController.Instance.f_SetTutorialDone();
         Data.f_AddCoins(coins);
-        GameScene.Tap("chip_01/chip_0star");
+        if (setup != null) setup();
+        if (level == 0)
+            GameScene.Tap("chip_01/chip_0star");
+        else
+        {
+            Data.m_GameplayDataManager.f_SetPlayingLevel_ForNormalGameplay(level);
+            cDialogController.Instance.f_ShowDialog_StartGamePlay(level);
+        }
         Assert.True(Engine.FramesUntil(() => Engine.Find("btn1_play") != null, 100), "no start dialog");
     }
 
-    static void Play()
+    internal static void Play()
     {
         GameScene.Tap("btn1_play");
         Assert.True(Engine.FramesUntil(GameScene.Idle, 600), "the board never waited for a move");
     }
 
-    static bool WaitFor(DIALOG_TYPE type, int frames = 600) { return Engine.FramesUntil(() => Dialog == type, frames); }
+    internal static bool WaitFor(DIALOG_TYPE type, int frames = 600) { return Engine.FramesUntil(() => Dialog == type, frames); }
 
     // A swap of two gems after which one of them is in a line, made through the Player's drag.
-    static void SwapAny()
+    internal static void SwapAny()
     {
         cRuleChecker rc = new cRuleChecker(Board);
         rc.f_SetMap(GS_GamePlay.Instance.map);
@@ -54,6 +62,17 @@ public class LevelTests
                     return;
                 }
         Assert.Fail("no swap that makes a line");
+    }
+
+    // A click on the board cell (x, y), as the power-ups and the two-click skill read it.
+    internal static void ClickCell(int x, int y)
+    {
+        Vector2i c = cPositionController.Instance.f_ConvertLocationToCenterPosition(new Vector2i(x, y));
+        Vector2 at = new Vector2(c.x, Screen.height - c.y);
+        Engine.MouseDown(0, at);
+        Engine.Frame();
+        Engine.MouseUp(0, at);
+        Engine.Frames(2);
     }
 
     // The moves the player has left, used up to the last one as matching moves use them.
