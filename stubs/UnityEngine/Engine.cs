@@ -367,7 +367,8 @@ namespace UnityEngine
         static void Touch(GameObject target, TouchPhase phase) { Input.Queue(() => Input.SetTouch(target, phase)); }
 
         // Touch began, a frame, touch ended, a frame on the first active object of that name (or path
-        // "parent/child"). False (and no frames) when there is no such active object.
+        // "parent/child"); the touch is also mouse button 0 down, then up, at its point, as Unity maps it.
+        // False (and no frames) when there is no such active object.
         public static bool Tap(string name)
         {
             GameObject go = Find(name);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Input (touches, mouse, keys), set by the driver's commands (Engine.Tap,
-// Engine.MouseDown/Up/Move, Engine.KeyDown) for the next frame.
+// Engine.MouseDown/Up/Move, Engine.KeyDown) for the next frame. A touch also moves and presses the mouse.
 using System;
 using System.Collections.Generic;
 
@@ -78,6 +78,10 @@ namespace UnityEngine
                 ? (Vector2)s_TouchCamera.WorldToScreenPoint(target.transform.position)
                 : new Vector2(Screen.width / 2f, Screen.height / 2f);
             s_Touches = new[] { new Touch { m_Position = pos, m_Phase = phase } };
+            // As on a device, the first touch is also the mouse: button 0 down when it begins, up when it ends.
+            if (phase == TouchPhase.Began) SetMouse(0, true, pos);
+            else if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) SetMouse(0, false, pos);
+            else s_MousePosition = pos;
         }
     }
 
