@@ -8,12 +8,9 @@ public class SceneOptions
 {
     public string Scene = "main";                 // main | admin | mapeditor | datagen
     public string ServerDomain = "127.0.0.1";     // cGlobalSettings.m_ServerDomain; never the fixed IP in the code
-    public bool Https;
     public string PlayerPrefsPath;
     public string PersistentDataPath;
     public string FacebookUser;                   // "id:name[:token]", the local user a Facebook login signs in
-    public int ScreenWidth = 640;
-    public int ScreenHeight = 960;
 }
 
 public static class MainScene
@@ -23,15 +20,14 @@ public static class MainScene
 
     public static void Build(SceneOptions o)
     {
-        Engine.ScreenWidth = o.ScreenWidth;
-        Engine.ScreenHeight = o.ScreenHeight;
         if (o.PlayerPrefsPath != null) Engine.PlayerPrefsPath = o.PlayerPrefsPath;
         if (o.PersistentDataPath != null) Engine.PersistentDataPath = o.PersistentDataPath;
         Engine.Reset();
         Engine.WaitForRequests = true;   // each frame waits for the requests of the frames before, so a run repeats
         WWW.HostMap.Clear();
-        foreach (string host in new[] { "graph.facebook.com", "files.example", "assets.example", "www.google.com" })
-            WWW.HostMap[host] = "http://127.0.0.1:1099";
+        // The fixed web hosts the game downloads from (avatars, cross-promote) go to the game server it is given.
+        foreach (string host in new[] { "graph.facebook.com", "files.example" })
+            WWW.HostMap[host] = "http://" + o.ServerDomain + ":1099";
         FB.Reset();   // a new start has no Facebook session
         string[] fb = (o.FacebookUser ?? "").Split(':');
         FB.LocalUserId = fb[0].Length > 0 ? fb[0] : null;
@@ -43,7 +39,6 @@ public static class MainScene
 
         cGlobalSettings settings = Add<cGlobalSettings>();
         settings.m_ServerDomain = o.ServerDomain;
-        settings.m_HTTPS = o.Https;
         settings.m_Cheat = false;   // a release scene: the purchase checks stay in force
         settings.m_BattleSettingsJSON = new[] { Data("battle_1.json"), Data("battle_2.json"), Data("battle_3.json") };
 

@@ -7,8 +7,8 @@ using UnityEngine;
 public static class Program
 {
     const string Usage =
-        "options: --scene main|admin|mapeditor|datagen  --server HOST (default 127.0.0.1)  --https  --no-server\n" +
-        "         --prefs FILE  --data DIR  --fb-user ID:NAME[:TOKEN]  --screen WxH  --admin-pass PASS\n" +
+        "options: --scene main|admin|mapeditor|datagen  --server HOST (default 127.0.0.1)  --no-server\n" +
+        "         --prefs FILE  --data DIR  --fb-user ID:NAME[:TOKEN]\n" +
         "commands: frames N | tap NAME | swap COL ROW up|down|left|right | key escape | type TEXT | gui LABEL\n" +
         "          guitype FIELD TEXT | click X Y | pause | resume | show | quit";
 
@@ -16,7 +16,6 @@ public static class Program
     {
         SceneOptions options = new SceneOptions();
         bool startServer = true;
-        string adminPass = Environment.GetEnvironmentVariable("GAME_SERVER_ADMIN_PASS") ?? "admin";
         for (int i = 0; i < args.Length; i++)
         {
             string next = i + 1 < args.Length ? args[i + 1] : null;
@@ -24,18 +23,10 @@ public static class Program
             {
                 case "--scene": options.Scene = next; i++; break;
                 case "--server": options.ServerDomain = next; i++; break;
-                case "--https": options.Https = true; break;
                 case "--no-server": startServer = false; break;
                 case "--prefs": options.PlayerPrefsPath = next; i++; break;
                 case "--data": options.PersistentDataPath = next; i++; break;
                 case "--fb-user": options.FacebookUser = next; i++; break;
-                case "--admin-pass": adminPass = next; i++; break;
-                case "--screen":
-                    string[] wh = (next ?? "").Split('x');
-                    options.ScreenWidth = int.Parse(wh[0]);
-                    options.ScreenHeight = int.Parse(wh[1]);
-                    i++;
-                    break;
                 default: Console.Error.WriteLine(Usage); return 2;
             }
         }
@@ -43,7 +34,7 @@ public static class Program
         GameServer.Server server = null;
         if (startServer && options.ServerDomain == "127.0.0.1")
         {
-            server = new GameServer.Server(adminPass);
+            server = new GameServer.Server();
             try { server.Start(new[] { 1099, 1088 }); }
             catch (Exception e) { Console.WriteLine("game server not started (" + e.Message + "); using the one already running"); server = null; }
         }
