@@ -54,7 +54,8 @@ public static class MainScene
             case "admin":
                 cServerSettings admin = Add<cServerSettings>();
                 admin.m_NormalMapSettingText = Data("normal_map_setting.txt");
-                admin.m_ElementMapSettingText = Data("element_map_setting.txt");
+                // The checked-out file cServerSettings writes, as in the editor, where a changed file is reimported.
+                admin.m_ElementMapSettingText = Data("ServerSettings/element_map_settings.txt");
                 return;
             case "mapeditor": Add<cMapGenerator>(); return;
             case "datagen": Add<cDataGenerator>(); return;
@@ -120,8 +121,6 @@ public static class MainScene
 
     static TextAsset Data(string file)
     {
-        TextAsset asset = new TextAsset(File.ReadAllText(Path.Combine(Engine.AssetsPath, "Data", file)));
-        asset.name = Path.GetFileNameWithoutExtension(file);
-        return asset;
+        return TextAsset.FromFile(Path.Combine(Engine.AssetsPath, "Data", file));
     }
 }

@@ -408,8 +408,8 @@ public class cServerSettings : MonoBehaviour
 
     private void f_CommitElementMapSetting()
     {
-        // The whole element text asset is sent as one Base64 value, not the file saved by
-        // checkout; committing does not upload local edits to that file.
+        // The whole element text asset is sent as one Base64 value; the scene binds it to the file
+        // saved by checkout, so local edits to that file are what gets committed.
         byte[] tEncodedData = Encoding.UTF8.GetBytes(m_ElementMapSettingText.text);
         string tEncodedValue = Convert.ToBase64String(tEncodedData);
 
