@@ -23,8 +23,16 @@ public class TutorialTests
         Engine.Frames(MainScene.ClickFrames);
     }
 
-    // A swap of two colour gems that lines up three or more, read from the board.
-    static bool FindSwap(out Vector2i a, out string direction)
+    // A swap of two colour gems that lines up three or more, read from the board; one of the wanted colours first.
+    static bool FindSwap(out Vector2i a, out string direction, params GEM_TYPE[] wanted)
+    {
+        for (int pass = wanted.Length > 0 ? 0 : 1; pass < 2; pass++)
+            if (FindSwap(out a, out direction, c => pass == 1 || Array.IndexOf(wanted, c) >= 0)) return true;
+        a = new Vector2i(-1, -1); direction = null;
+        return false;
+    }
+
+    static bool FindSwap(out Vector2i a, out string direction, Func<GEM_TYPE, bool> accept)
     {
         cGem[,] board = GS_GamePlay.Instance.gemMatrix;
         cRuleChecker rc = new cRuleChecker(board);
@@ -39,7 +47,7 @@ public class TutorialTests
                     if (!g.f_Is(CHECK_TYPE.CAN_BE_MOVE) || !h.f_Is(CHECK_TYPE.CAN_BE_MOVE) || !g.f_Is(CHECK_TYPE.CAN_BE_MATCH) || !h.f_Is(CHECK_TYPE.CAN_BE_MATCH)
                         || !cConverter.Instance.f_IsBasicType(g.gemType) || !cConverter.Instance.f_IsBasicType(h.gemType)) continue;
                     board[x, y] = h; board[b.x, b.y] = g;
-                    bool line = rc.f_CheckChap3(new Vector2i(x, y)) || rc.f_CheckChap3(b);
+                    bool line = rc.f_CheckChap3(new Vector2i(x, y)) && accept(h.gemType) || rc.f_CheckChap3(b) && accept(g.gemType);
                     board[x, y] = g; board[b.x, b.y] = h;
                     if (line) { a = new Vector2i(x, y); direction = s.x == 1 ? "right" : "down"; return true; }
                 }
@@ -48,14 +56,14 @@ public class TutorialTests
     }
 
     // Plays lining-up swaps until the level's result dialog is up.
-    static void PlayToWin(string result)
+    static void PlayToWin(string result, params GEM_TYPE[] targets)
     {
         for (int i = 0; i < 40 && Engine.Find(result) == null; i++)
         {
             if (!Engine.FramesUntil(() => GameScene.Idle() || Engine.Find(result) != null, 900)) break;
             if (Engine.Find(result) != null) break;
             Vector2i a; string dir;
-            Assert.True(FindSwap(out a, out dir), "no move on the board");
+            Assert.True(FindSwap(out a, out dir, targets), "no move on the board");
             MainScene.Swap(a.x, a.y, dir);
         }
         Assert.True(Engine.FramesUntil(() => Engine.Find(result) != null, 900), "no " + result);
@@ -98,7 +106,7 @@ public class TutorialTests
         Shows(TUTORIAL_TYPE.T10_STAR_GUIDE);
         Press();
         Assert.Equal(TUTORIAL_TYPE.NONE, Step);
-        PlayToWin("dialog_skill(Clone)");
+        PlayToWin("dialog_skill(Clone)", GEM_TYPE.YELLOW, GEM_TYPE.GREEN);
         GameScene.Tap("dialog_skill(Clone)/btn1_close");
         Assert.True(Engine.FramesUntil(() => Engine.Find("dialog_level_completed(Clone)/btn1_close") != null, 300));
         GameScene.Tap("dialog_level_completed(Clone)/btn1_close");
@@ -127,7 +135,7 @@ public class TutorialTests
         Shows(TUTORIAL_TYPE.T20_PLAY_STUN_SKILL);
         GameScene.Tap("btn3_skill0");
         Assert.Equal(TUTORIAL_TYPE.NONE, Step);
-        PlayToWin("dialog_level_completed(Clone)");
+        PlayToWin("dialog_level_completed(Clone)", GEM_TYPE.RED, GEM_TYPE.ORANGE);
         GameScene.Tap("dialog_level_completed(Clone)/btn1_close");
 
         // level 3: the giant combo, then the magic mix closes on a press
