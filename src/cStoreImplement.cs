@@ -1,15 +1,13 @@
 using Soomla.Store;
 
 /// <summary>
-/// The store's assets for Soomla: the rune currency and the five rune packs sold on the market.
+/// The store's assets for Soomla: the five rune packs sold on the market.
 /// An item id is the market SKU the purchase code keys on; the runes are credited by the game
 /// itself once a purchase is verified.
 /// </summary>
 public class cStoreImplement : IStoreAssets
 {
 	public const string RUNE_CURRENCY_ITEM_ID = "currency_rune";
-
-	public static VirtualCurrency RUNE_CURRENCY = new VirtualCurrency("Rune", "", RUNE_CURRENCY_ITEM_ID);
 
 	public static VirtualCurrencyPack MIBETOR_PACK0 = new VirtualCurrencyPack("20 Runes", "", "com.mibetor.runemania.pack0.99", 20, RUNE_CURRENCY_ITEM_ID, new PurchaseWithMarket("com.mibetor.runemania.pack0.99", 0.99));
 	public static VirtualCurrencyPack MIBETOR_PACK1 = new VirtualCurrencyPack("45 Runes", "", "com.mibetor.runemania.pack1.99", 45, RUNE_CURRENCY_ITEM_ID, new PurchaseWithMarket("com.mibetor.runemania.pack1.99", 1.99));
@@ -22,23 +20,8 @@ public class cStoreImplement : IStoreAssets
 		return 1;
 	}
 
-	public VirtualCurrency[] GetCurrencies()
-	{
-		return new VirtualCurrency[] { RUNE_CURRENCY };
-	}
-
-	public VirtualGood[] GetGoods()
-	{
-		return new VirtualGood[] { };
-	}
-
 	public VirtualCurrencyPack[] GetCurrencyPacks()
 	{
 		return new VirtualCurrencyPack[] { MIBETOR_PACK0, MIBETOR_PACK1, MIBETOR_PACK2, MIBETOR_PACK3, MIBETOR_PACK4 };
-	}
-
-	public VirtualCategory[] GetCategories()
-	{
-		return new VirtualCategory[] { };
 	}
 }

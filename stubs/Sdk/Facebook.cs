@@ -7,9 +7,7 @@ namespace Facebook
 {
     public enum HttpMethod
     {
-        GET,
         POST,
-        DELETE
     }
 }
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 public enum InMobiAdPosition
 {
-    TOP,
     BOTTOM
 }
 
@@ -16,9 +15,6 @@ public enum InMobiAdSize
 
 public enum IMErrorCode
 {
-    INTERNAL_ERROR,
-    INVALID_REQUEST,
-    NETWORK_ERROR,
     NO_FILL
 }
 

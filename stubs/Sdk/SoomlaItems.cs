@@ -4,11 +4,8 @@ namespace Soomla.Store
 {
     public abstract class VirtualItem
     {
-        public string Name;
-
         protected VirtualItem(string name, string description, string itemId)
         {
-            Name = name;
             ItemId = itemId;
         }
 
@@ -62,10 +59,6 @@ namespace Soomla.Store
             : base(name, description, itemId, purchaseType)
         {
         }
-    }
-
-    public class VirtualCategory
-    {
     }
 
     public abstract class PurchaseType

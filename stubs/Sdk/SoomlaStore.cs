@@ -10,10 +10,7 @@ namespace Soomla.Store
     public interface IStoreAssets
     {
         int GetVersion();
-        VirtualCurrency[] GetCurrencies();
-        VirtualGood[] GetGoods();
         VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 
     public static class SoomlaStore
@@ -39,9 +36,6 @@ namespace Soomla.Store
             foreach (VirtualCurrencyPack pack in s_Assets.GetCurrencyPacks() ?? new VirtualCurrencyPack[0])
                 if (pack != null && pack.ItemId == itemId)
                     return pack;
-            foreach (VirtualGood good in s_Assets.GetGoods() ?? new VirtualGood[0])
-                if (good != null && good.ItemId == itemId)
-                    return good;
             return null;
         }
     }

@@ -139,11 +139,7 @@ namespace UnityEngine
 
         public float duration { get { return m_Duration; } set { m_Duration = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool isPlaying { get { return m_Playing; } }
         public bool isStopped { get { return !m_Playing; } }
-
-        public void Play() { m_Playing = true; m_Time = 0f; }
-        public void Stop() { m_Playing = false; }
 
         // A system that does not loop stops by itself after its duration.
         internal void Tick(float deltaTime)
@@ -174,7 +170,6 @@ namespace UnityEngine
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = value; } }
-        public bool isPlaying { get { return m_Playing; } }
 
         public void Play() { m_Playing = m_Clip != null; m_Time = 0f; }
         public void Pause() { m_Playing = false; }

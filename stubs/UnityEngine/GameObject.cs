@@ -92,18 +92,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>() where T : Component
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && c is T t) list.Add(t);
-            }
-            return list.ToArray();
-        }
-
-        public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
         {
             List<T> list = new List<T>();
@@ -140,7 +128,6 @@ namespace UnityEngine
         }
 
         // The Unity 4 shortcut properties.
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
     }
 }

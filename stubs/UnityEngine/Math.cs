@@ -30,8 +30,8 @@ namespace UnityEngine
 
         public Rect(float left, float top, float width, float height) { m_X = left; m_Y = top; m_Width = width; m_Height = height; }
 
-        public float x { get { return m_X; } set { m_X = value; } }
-        public float y { get { return m_Y; } set { m_Y = value; } }
+        public float x { get { return m_X; } }
+        public float y { get { return m_Y; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
         public float xMin { get { return m_X; } }
@@ -42,7 +42,6 @@ namespace UnityEngine
         public Vector2 center
         {
             get { return new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f); }
-            set { m_X = value.x - m_Width / 2f; m_Y = value.y - m_Height / 2f; }
         }
 
         public bool Contains(Vector2 point)

@@ -32,7 +32,6 @@ namespace UnityEngine
 
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone { get { return true; } }
     }
 
     // Finds and calls an engine message (Start, Update, OnDestroy, animation events, SendMessage targets)

@@ -6,12 +6,10 @@ namespace UnityEngine
     {
         Material m_Material;
         bool m_MaterialIsInstance;
-        bool m_Enabled = true;
         int m_SortingOrder;
         string m_SortingLayerName = "Default";
         bool m_CastShadows = true, m_ReceiveShadows = true;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
         public bool castShadows { get { return m_CastShadows; } set { m_CastShadows = value; } }
@@ -38,10 +36,8 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         Sprite m_Sprite;
-        Color m_Color = Color.white;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Color color { get { return m_Color; } set { m_Color = value; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -50,9 +46,9 @@ namespace UnityEngine
 
     public class ParticleSystemRenderer : Renderer { }
 
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-    public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum FontStyle { }
+    public enum TextAlignment { }
+    public enum TextAnchor { }
 
     public class Font : Object { }
 

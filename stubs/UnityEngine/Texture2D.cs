@@ -6,7 +6,7 @@ using BigGustave;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7 }
+    public enum TextureFormat { ARGB32 = 5 }
 
     public class Texture : Object
     {
@@ -111,17 +111,13 @@ namespace UnityEngine
     public class Sprite : Object
     {
         Texture2D m_Texture;
-        Rect m_Rect;
 
         public Texture2D texture { get { return m_Texture; } }
-        public Rect rect { get { return m_Rect; } }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             if (texture == null) { Debug.LogError("Sprite.Create: the texture is null"); return null; }
-            return new Sprite { m_Texture = texture, m_Rect = rect };
+            return new Sprite { m_Texture = texture };
         }
 
         // A blank sprite under the asked name (sprites named in views and atlases: there is no art).

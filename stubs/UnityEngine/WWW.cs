@@ -15,7 +15,6 @@ namespace UnityEngine
         internal readonly List<Tuple<string, byte[], string, string>> m_Files = new List<Tuple<string, byte[], string, string>>();
 
         public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
@@ -53,7 +52,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         // host -> base URL ("graph.facebook.com" -> "http://127.0.0.1:1099"): requests to a mapped host go there.
         public static readonly Dictionary<string, string> HostMap = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -71,8 +70,6 @@ namespace UnityEngine
         public WWW(string url) : this(url, (HttpContent)null) { }
 
         public WWW(string url, WWWForm form) : this(url, form == null ? null : form.ToContent()) { }
-
-        public WWW(string url, byte[] postData) : this(url, postData == null ? null : new ByteArrayContent(postData)) { }
 
         WWW(string url, HttpContent post)
         {
@@ -193,7 +190,5 @@ namespace UnityEngine
             }
             return sb.ToString();
         }
-
-        public void Dispose() { }
     }
 }
