@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: reads a prefab (a "view": the plain text object tree of the team's format)
 // into a GameObject template that stays out of the scene; Instantiate clones it into the scene.
-//   name [!inactive] [pos=x,y,z] [scale=x,y,z]       an object (2 spaces of indentation a level)
+//   name [!inactive] [pos=x,y,z]                      an object (2 spaces of indentation a level)
 //     +TypeName field=value field="a value"          a component of the object above, with its fields
 using System;
 using System.Collections.Generic;
@@ -31,7 +31,6 @@ namespace UnityEngine
         {
             GameObject root = null;
             List<GameObject> stack = new List<GameObject>();   // stack[depth] = the last object at that depth
-            List<Action> references = new List<Action>();
             int lineNo = 0;
             foreach (string raw in text.Replace("\r", "").Split('\n'))
             {
@@ -57,7 +56,7 @@ namespace UnityEngine
                     {
                         int eq = words[i].IndexOf('=');
                         if (eq < 0) throw new FormatException(where + ": expected field=value, got " + words[i]);
-                        SetMember(c, words[i].Substring(0, eq), words[i].Substring(eq + 1), root, references, where);
+                        SetMember(c, words[i].Substring(0, eq), words[i].Substring(eq + 1), where);
                     }
                     continue;
                 }
@@ -79,12 +78,10 @@ namespace UnityEngine
                     string w = words[i];
                     if (w == "!inactive") go.SetActive(false);
                     else if (w.StartsWith("pos=")) go.transform.localPosition = ParseVector3(w.Substring(4));
-                    else if (w.StartsWith("scale=")) go.transform.localScale = ParseVector3(w.Substring(6));
                     else throw new FormatException(where + ": unknown word " + w);
                 }
             }
             if (root == null) throw new FormatException(assetName + ".prefab: empty view");
-            foreach (Action a in references) a();
             return root;
         }
 
@@ -141,7 +138,7 @@ namespace UnityEngine
             return null;
         }
 
-        static void SetMember(Component c, string member, string value, GameObject root, List<Action> references, string where)
+        static void SetMember(Component c, string member, string value, string where)
         {
             Type t = c.GetType();
             if (c is Animator animator && member == "controller")
@@ -152,35 +149,8 @@ namespace UnityEngine
             FieldInfo f = t.GetField(member, BindingFlags.Instance | BindingFlags.Public);
             PropertyInfo p = f == null ? t.GetProperty(member, BindingFlags.Instance | BindingFlags.Public) : null;
             if (f == null && (p == null || !p.CanWrite)) throw new FormatException(where + ": " + t.Name + " has no field " + member);
-            Type type = f != null ? f.FieldType : p.PropertyType;
-            Action<object> set = v => { if (f != null) f.SetValue(c, v); else p.SetValue(c, v); };
-            if (value.StartsWith("@") && (typeof(GameObject).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type)))
-            {
-                // A reference to an object of the same view, set once the whole tree is read.
-                references.Add(() =>
-                {
-                    GameObject target = FindPath(root, value.Substring(1));
-                    if (target == null) throw new FormatException(where + ": no object " + value);
-                    set(type == typeof(GameObject) ? (object)target : target.GetComponent(type));
-                });
-                return;
-            }
-            set(Convert(type, value, where));
-        }
-
-        static GameObject FindPath(GameObject root, string path)
-        {
-            Transform t = root.transform;
-            string[] parts = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < parts.Length; i++)
-            {
-                Transform next = null;
-                foreach (Transform child in t.m_Children) if (child.name == parts[i]) { next = child; break; }
-                if (next == null && i == 0 && parts[0] == root.name) continue;
-                if (next == null) return null;
-                t = next;
-            }
-            return t.gameObject;
+            object v = Convert(f != null ? f.FieldType : p.PropertyType, value, where);
+            if (f != null) f.SetValue(c, v); else p.SetValue(c, v);
         }
 
         static object Convert(Type type, string value, string where)
@@ -189,46 +159,14 @@ namespace UnityEngine
             if (type == typeof(string)) return value;
             if (type == typeof(int)) return int.Parse(value, inv);
             if (type == typeof(float)) return float.Parse(value, inv);
-            if (type == typeof(double)) return double.Parse(value, inv);
-            if (type == typeof(long)) return long.Parse(value, inv);
             if (type == typeof(bool)) return bool.Parse(value);
-            if (type.IsEnum) return Enum.Parse(type, value, true);
-            if (type == typeof(Vector3)) return ParseVector3(value);
-            if (type == typeof(Vector2)) { Vector3 v = ParseVector3(value); return new Vector2(v.x, v.y); }
-            if (type == typeof(Color))
-            {
-                float[] n = Numbers(value);
-                return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1f);
-            }
             if (type == typeof(Sprite)) return Sprite.Blank(value);
-            if (type == typeof(TextAsset))
-            {
-                TextAsset ta = Resources.Load(value, typeof(TextAsset)) as TextAsset;
-                if (ta == null) { ta = new TextAsset(string.Empty); ta.name = value; }
-                return ta;
-            }
-            if (typeof(Object).IsAssignableFrom(type)) return Resources.Load(value, type);
-            if (type.IsArray)
-            {
-                string[] parts = value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
-                Array a = Array.CreateInstance(type.GetElementType(), parts.Length);
-                for (int i = 0; i < parts.Length; i++) a.SetValue(Convert(type.GetElementType(), parts[i], where), i);
-                return a;
-            }
             throw new FormatException(where + ": can't set a value of type " + type.Name);
-        }
-
-        static float[] Numbers(string value)
-        {
-            string[] parts = value.Split(',');
-            float[] n = new float[parts.Length];
-            for (int i = 0; i < parts.Length; i++) n[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
-            return n;
         }
 
         static Vector3 ParseVector3(string value)
         {
-            float[] n = Numbers(value);
+            float[] n = Array.ConvertAll(value.Split(','), x => float.Parse(x, CultureInfo.InvariantCulture));
             return new Vector3(n[0], n.Length > 1 ? n[1] : 0f, n.Length > 2 ? n[2] : 0f);
         }
     }
