@@ -56,8 +56,8 @@ public class cGem
 	/// Sorting orders on the "GUI" layer: above the tiles (22) and glass (23), below the ice, sand,
 	/// stone and trunk covers (28).
 	/// </summary>
-	private const int m_GemLayerOrder = 25;
-	private const int m_PlusLayerOrder = (int)BOARD_GEM_LAYOUT.GEM_EFFECT;
+	private const int GEM_LAYER_ORDER = 25;
+	private const int PLUS_LAYER_ORDER = (int)BOARD_GEM_LAYOUT.GEM_EFFECT;
 
 	#endregion //Members
 
@@ -262,9 +262,9 @@ public class cGem
 
 	/// <summary>
 	/// Turns a visible state on or off and returns whether it changed. GLOW, HINT and BOUNCE only go
-	/// on from a resting gem (BOUNCE only from NORMAL) and off back to NORMAL. FREEZE, HIDE,
-	/// WAITING_TO_DESTROY and DESTROYING_BY_MAGIC_GEM end the resting states. NONE, DESTROYING and
-	/// DESTROYED are reached only through the destroy functions.
+	/// on from a resting gem (BOUNCE only from NORMAL) and off back to NORMAL. FREEZE, HIDE and
+	/// DESTROYING_BY_MAGIC_GEM only go on, ending the resting states. The other states are reached
+	/// only through the destroy functions.
 	/// </summary>
 	public bool f_SetVisibleState(GEM_VISIBLE_STATE state, bool isOn)
 	{
@@ -339,41 +339,16 @@ public class cGem
 				f_Private_StopBounce();
 				f_Private_RefreshView();
 				return true;
-			case GEM_VISIBLE_STATE.NORMAL:
+			case GEM_VISIBLE_STATE.FREEZE:
+			case GEM_VISIBLE_STATE.HIDE:
+			case GEM_VISIBLE_STATE.DESTROYING_BY_MAGIC_GEM:
 				if (isOn == false || m_VisibleState == GEM_VISIBLE_STATE.DESTROYING)
 				{
 					return false;
 				}
 				f_Private_StopRestingStates();
+				m_VisibleState = state;
 				m_AutoDestroyTime = -1f;
-				m_VisibleState = GEM_VISIBLE_STATE.NORMAL;
-				f_Private_RefreshView();
-				return true;
-			case GEM_VISIBLE_STATE.FREEZE:
-			case GEM_VISIBLE_STATE.HIDE:
-			case GEM_VISIBLE_STATE.WAITING_TO_DESTROY:
-			case GEM_VISIBLE_STATE.DESTROYING_BY_MAGIC_GEM:
-				if (isOn)
-				{
-					if (m_VisibleState == GEM_VISIBLE_STATE.DESTROYING)
-					{
-						return false;
-					}
-					f_Private_StopRestingStates();
-					m_VisibleState = state;
-				}
-				else
-				{
-					if (m_VisibleState != state)
-					{
-						return false;
-					}
-					m_VisibleState = GEM_VISIBLE_STATE.NORMAL;
-				}
-				if (state != GEM_VISIBLE_STATE.WAITING_TO_DESTROY)
-				{
-					m_AutoDestroyTime = -1f;
-				}
 				f_Private_RefreshView();
 				return true;
 		}
@@ -866,7 +841,7 @@ public class cGem
 			string spriteName = f_Private_GetSpriteName();
 			if (m_Unit == null)
 			{
-				m_Unit = new cUnit(spriteName, "GUI", m_GemLayerOrder);
+				m_Unit = new cUnit(spriteName, "GUI", GEM_LAYER_ORDER);
 				f_Private_SetParent(m_Unit);
 			}
 			else if (m_SpriteName != spriteName)
@@ -888,7 +863,7 @@ public class cGem
 			string plusSpriteName = f_Private_GetPlusSpriteName(m_PlusStateList[i]);
 			if (i >= m_PlusUnitList.Count)
 			{
-				cUnit plusUnit = new cUnit(plusSpriteName, "GUI", m_PlusLayerOrder);
+				cUnit plusUnit = new cUnit(plusSpriteName, "GUI", PLUS_LAYER_ORDER);
 				f_Private_SetParent(plusUnit);
 				m_PlusUnitList.Add(plusUnit);
 				m_PlusSpriteNameList.Add(plusSpriteName);
