@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public struct Touch
     {
@@ -80,7 +80,7 @@ namespace UnityEngine
             s_Touches = new[] { new Touch { m_Position = pos, m_Phase = phase } };
             // As on a device, the first touch is also the mouse: button 0 down when it begins, up when it ends.
             if (phase == TouchPhase.Began) SetMouse(0, true, pos);
-            else if (phase == TouchPhase.Ended || phase == TouchPhase.Canceled) SetMouse(0, false, pos);
+            else if (phase == TouchPhase.Ended) SetMouse(0, false, pos);
             else s_MousePosition = pos;
         }
     }
@@ -118,7 +118,7 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D { }
     public class CircleCollider2D : Collider2D { }
 
-    public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
+    public enum TouchScreenKeyboardType { Default = 0 }
 
     // The on-screen keyboard: the driver's typed text (Engine.KeyboardText) fills the open one and marks it done.
     public class TouchScreenKeyboard
