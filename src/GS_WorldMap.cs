@@ -197,7 +197,7 @@ public class GS_WorldMap : MonoBehaviour
                     }
                     else if(m_IsShowRateUs)
                     {
-                        m_IsShowGiftLV5 = false;
+                        m_IsShowRateUs = false;
                         
                         if(!cDataManager.Instance._IsDisableRateUs)
                         {

@@ -240,6 +240,7 @@ public partial class cDialogController : MonoBehaviour
 		{
 			cDataManager.Instance.f_AddRunes(5);
 			cDataManager.Instance.m_BoosterDataManager.f_Public_GiftLV5();
+			GS_WorldMap.Instance.f_Public_UpdateValues();
 			
 			f_DeleteCurrentDialog();
 			// hiển thị thông báo rateus
