@@ -41,6 +41,17 @@ public class WorldMapTests
         Engine.Frames(2);
     }
 
+    // Messages, the login prompt's Facebook login, keeping the local progress over the cloud's.
+    internal static void LogInFromTheMap()
+    {
+        GameScene.Tap("btn1_message");
+        GameScene.Tap("btn1_login_facebook");
+        Assert.True(Engine.FramesUntil(() => Engine.Find("btn1_no_sync") != null, 200), "no login");
+        GameScene.Tap("btn1_no_sync");
+        MapReady();
+        Assert.True(FB.IsLoggedIn);
+    }
+
     static string Sprite(string path) { return Engine.Find(path).GetComponent<SpriteRenderer>().sprite.name; }
 
     // Plays LEVEL from its chip and wins it: the points a played-out level earns (added as a skill adds
@@ -133,12 +144,8 @@ public class WorldMapTests
         Assert.Equal(DIALOG_TYPE.REQUEST_LOGIN_FACEBOOK, Open("btn1_invite_friend"));
         Assert.DoesNotContain("FB.AppRequest", Log);
 
-        // logged in from that dialog (keeping the local progress), the same buttons open their dialogs
-        GameScene.Tap("btn1_message");
-        GameScene.Tap("btn1_login_facebook");
-        Assert.True(Engine.FramesUntil(() => Engine.Find("btn1_no_sync") != null, 200), "no login");
-        GameScene.Tap("btn1_no_sync");
-        MapReady();
+        // logged in from that dialog, the same buttons open their dialogs
+        LogInFromTheMap();
         Assert.Equal(DIALOG_TYPE.MESSAGE, Open("btn1_message"));
         Assert.Equal(DIALOG_TYPE.BATTLE, Open("btn1_battle"));
         Assert.Equal(DIALOG_TYPE.NONE, Open("btn1_invite_friend"));
@@ -187,5 +194,39 @@ public class WorldMapTests
         Engine.Frames(5);
         Assert.Equal(DIALOG_TYPE.NONE, Dialog);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void MoreGamesShowsTheOtherGamesImageAndItOpensItsStorePage()
+    {
+        ReturningPlayer(Progress(5));
+        Assert.NotNull(Engine.Find("more_game_mark/btn1_more_game"));   // the cross-promote list came
+        GameScene.Tap("btn1_more_game");
+        Assert.Equal(DIALOG_TYPE.MORE_GAME, Dialog);
+        Sprite image = Engine.Find("btn4_feature_image").GetComponent<SpriteRenderer>().sprite;
+        Assert.True(image != null && image.texture.width > 0, "no feature image");
+
+        GameScene.Tap("btn4_feature_image");
+        Assert.Contains("Application.OpenURL: market://details?id=com.example.anothergame", Log);
+        Assert.Equal(DIALOG_TYPE.NONE, Dialog);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void AdsWithNoContentLeaveTheDialogsAndThePurseAsTheyWere()
+    {
+        ReturningPlayer(Progress(6));   // from level 6 on, dialogs ask for a banner
+        GameScene.Tap("btn1_skill_book");
+        Assert.Equal(DIALOG_TYPE.SKILLBOOK, Dialog);
+        GameScene.Tap("btn1_close");
+
+        GameScene.Tap("btn1_coin_bar");
+        GameScene.Tap("btn1_tapjoy");   // free coins: no offer is ready, none is given
+        Engine.Frames(10);
+        Assert.Equal(DIALOG_TYPE.BUY_MORE_COIN, Dialog);
+        Assert.Equal(5000, cDataManager.Instance._totalCoins);
+        Assert.Equal("5000", GameScene.Text("txt_coin_value"));
+        Assert.Empty(Engine.Exceptions);
+        Assert.Empty(Engine.Errors);
     }
 }
