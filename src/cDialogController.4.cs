@@ -914,6 +914,7 @@ public partial class cDialogController : MonoBehaviour
 					if(_continue_popup != _temp_dialog_type)
 					{
 						_isEnd = true;
+						m_SkillbookBackFromShop = _continue_popup == DIALOG_TYPE.BUY_MORE_COIN && _temp_dialog_type == DIALOG_TYPE.SKILLBOOK;
 						f_ShowDialog(_temp_dialog_type);	
 					}
 				}
