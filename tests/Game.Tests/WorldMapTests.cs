@@ -204,7 +204,8 @@ public class WorldMapTests
         GameScene.Tap("btn1_more_game");
         Assert.Equal(DIALOG_TYPE.MORE_GAME, Dialog);
         Sprite image = Engine.Find("btn4_feature_image").GetComponent<SpriteRenderer>().sprite;
-        Assert.True(image != null && image.texture.width > 0, "no feature image");
+        Assert.NotEqual("btn4_feature_image", image.name);   // the view's own picture replaced by the served one
+        Assert.Equal(100, image.texture.width);
 
         GameScene.Tap("btn4_feature_image");
         Assert.Contains("Application.OpenURL: market://details?id=com.example.anothergame", Log);
