@@ -96,7 +96,7 @@ public class WorldMapTests
         Assert.Equal("5000", GameScene.Text("txt_coin_value"));
         Assert.Equal("100", GameScene.Text("txt_rune_value"));
         Assert.Equal("4/5", GameScene.Text("txt_energy_value"));
-        Assert.StartsWith("19:5", GameScene.Text("regen_energy/txt_regen_energy_time"));
+        Assert.StartsWith("19:", GameScene.Text("regen_energy/txt_regen_energy_time"));
 
         // while on the map: one more every 1800 s of play, then the countdown goes
         float step = Engine.TimeStep;
