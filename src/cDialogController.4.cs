@@ -240,6 +240,7 @@ public partial class cDialogController : MonoBehaviour
 		{
 			cDataManager.Instance.f_AddRunes(5);
 			cDataManager.Instance.m_BoosterDataManager.f_Public_GiftLV5();
+			GS_WorldMap.Instance.f_Public_UpdateValues();
 			
 			f_DeleteCurrentDialog();
 			// hiển thị thông báo rateus
@@ -913,6 +914,7 @@ public partial class cDialogController : MonoBehaviour
 					if(_continue_popup != _temp_dialog_type)
 					{
 						_isEnd = true;
+						m_SkillbookBackFromShop = _continue_popup == DIALOG_TYPE.BUY_MORE_COIN && _temp_dialog_type == DIALOG_TYPE.SKILLBOOK;
 						f_ShowDialog(_temp_dialog_type);	
 					}
 				}
