@@ -116,6 +116,7 @@ public partial class cDialogController : MonoBehaviour {
 								ARGUMENTS arg = new ARGUMENTS();
 		                        arg.f_Initiation();
 		                        arg.f_Add(buttonName);
+								m_HasUpgrade = false;
 
 								cDataManager.Instance.f_Public_SaveData(false, f_CallbackAction_SaveDataToCloud, arg);
 							}

@@ -73,6 +73,7 @@ public partial class cDialogController : MonoBehaviour
 				ARGUMENTS _arg = new ARGUMENTS();
 				_arg.f_Initiation();
 				_arg.f_Add("btn1_close");
+				m_HasUpgrade = false;
 				cDataManager.Instance.f_Public_SaveData(false, f_CallbackAction_SaveDataToCloud, _arg);
 			}
 			
@@ -914,7 +915,6 @@ public partial class cDialogController : MonoBehaviour
 					if(_continue_popup != _temp_dialog_type)
 					{
 						_isEnd = true;
-						m_SkillbookBackFromShop = _continue_popup == DIALOG_TYPE.BUY_MORE_COIN && _temp_dialog_type == DIALOG_TYPE.SKILLBOOK;
 						f_ShowDialog(_temp_dialog_type);	
 					}
 				}

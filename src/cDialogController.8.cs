@@ -111,15 +111,7 @@ public partial class cDialogController : MonoBehaviour {
 		}
 	}
 
-	// Set while the skill book comes back from the coin shop that its upgrade button opened.
-	private bool m_SkillbookBackFromShop;
-
 	void f_ReplaceInfo_Skillbook(){
-		// Reset before filling so a previous dialog's upgrade state does not carry over; a book back
-		// from the coin shop keeps it, so closing it still saves to the cloud.
-		if(!m_SkillbookBackFromShop)
-			m_HasUpgrade = false;
-		m_SkillbookBackFromShop = false;
 		int[] skillIDArrayEquipped = cDataManager.Instance.m_UserSkillDataManager.f_GetSelectedSkill();
 		
 		GameObject skill_desc_parent = null;
