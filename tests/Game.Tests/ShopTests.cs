@@ -64,12 +64,42 @@ public class ShopTests
         Assert.Equal(500, data._totalCoins);
         Assert.Equal(40, data._totalRunes);
     }
+
+    [Fact]
+    public void RunesBuyFiveMoreMovesWhenALevelRunsOut()
+    {
+        GameScene.BootToWorldMap(ReturningPlayer.Saved(runes: 25, levelsWon: 15));
+        GameScene.Tap("chip_16/chip_0star");
+        GameScene.Tap("btn1_play");
+        Assert.True(Engine.FramesUntil(GameScene.Idle, 600), "the board never waited for a move");
+        OutOfMoves();
+        GameScene.Tap("btn1_buy_move_out_of_move");   // 20 runes
+        Assert.Equal(5, cDataManager.Instance._totalRunes);
+        Assert.True(GameScene.Idle());
+        Assert.Equal("5", GameScene.Text("txt_moves_number"));
+    }
+
+    // Matches of colours level 16 does not want (it wants 20 purple and 20 green gems) until its 25 moves run out;
+    // a swap the board refuses is passed over the next time.
+    static void OutOfMoves()
+    {
+        int skip = 0;
+        for (int i = 0; i < 60 && GameScene.Idle(); i++)
+        {
+            float moves = GS_GamePlay.Instance.m_MoveTimeSupporter.remainMove;
+            Matches.PlayAMatch(g => g != GEM_TYPE.PURPLE && g != GEM_TYPE.GREEN, skip);
+            Assert.True(Engine.FramesUntil(() => GameScene.Idle() || Engine.Find("dialog_more_move(Clone)") != null, 900), "the board never waited for a move");
+            skip = GS_GamePlay.Instance.m_MoveTimeSupporter.remainMove < moves ? 0 : skip + 1;
+        }
+        Assert.True(Engine.FramesUntil(() => Engine.Find("dialog_more_move(Clone)") != null, 300), "no out-of-moves dialog");
+    }
 }
 
-// A player who has played before: the tutorial done and the given runes, coins and energy in the local save.
+// A player who has played before: the tutorial done, the given runes, coins and energy, and the first levels won
+// (3 stars), in the local save.
 static class ReturningPlayer
 {
-    public static SceneOptions Saved(int runes = 0, int coins = 0, int energy = 5, string facebookUser = null)
+    public static SceneOptions Saved(int runes = 0, int coins = 0, int energy = 5, string facebookUser = null, int levelsWon = 0)
     {
         SceneOptions options = new SceneOptions { FacebookUser = facebookUser };
         GameScene.BootToSplash(options);   // fills in the PlayerPrefs path the later boots reuse
@@ -78,6 +108,7 @@ static class ReturningPlayer
         data.f_AddRunes(runes);
         data.f_AddCoins(coins);
         while (data._totalEnergy > energy) data.f_CheckAndSubEnergy();
+        for (int level = 0; level <= levelsWon; level++) data.m_StarManager.f_SetStarAtLevel(level, level < levelsWon ? STAR_TYPE.STAR_3 : STAR_TYPE.STAR_0);
         data.f_Public_SaveDataToLocal();
         return options;
     }
