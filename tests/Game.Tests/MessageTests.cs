@@ -22,7 +22,7 @@ public class MessageTests
     }
 
     [Fact]
-    public void BattleMessagesAreClaimedRefundedDeletedClearedAndRefreshed()
+    public void BattleMessagesAreClaimedDeletedRefundedRefusedClearedAndRefreshed()
     {
         SceneOptions ann = ReturningPlayer.Saved(coins: 10, facebookUser: "100:Ann");
         GameScene.BootToSplash(ann);
@@ -32,6 +32,7 @@ public class MessageTests
         AsBo(done => net.f_SendFriendBattle_EnemyLose("facebook:100", 1, 1000, 900, done, new ARGUMENTS()));
         AsBo(done => net.f_SendFriendBattle_Refuse("facebook:100", (int)BATTLE_GOLD_TYPE.MM3, done));
         AsBo(done => net.f_SendFriendBattle_Request("facebook:100", 2, 1200, BATTLE_GOLD_TYPE.FRIEND_AND_MM1, done, new ARGUMENTS()));
+        AsBo(done => net.f_SendFriendBattle_Request("facebook:100", 2, 1200, BATTLE_GOLD_TYPE.MM2, done, new ARGUMENTS()));
 
         FacebookPlayer.LogIn();
         GameScene.Tap("btn1_message");
@@ -49,11 +50,15 @@ public class MessageTests
         Assert.Equal(1960, cDataManager.Instance._totalCoins);
         GameScene.Tap("btn1_message");
 
-        // clear all: the challenge goes too, and Bo is told it was refused
+        // refuse one challenge; clear all: the other goes too; Bo is told of both refusals with their stakes
+        Tap("message0/message_battle_request(Clone)/dialog_win1/btn1_battle_request_refuse");
+        Assert.NotNull(Engine.Find("message0/message_battle_request(Clone)/dialog_win2"));
         Tap("btn1_clear_all");
         Assert.Null(Engine.Find("message_battle_request(Clone)"));
         Assert.Empty(cDataManager.Instance.m_MessageDataManager.f_GetAllMessage());
-        Assert.Contains("friend_battle_refuse:100", AsBo(done => net.f_GetMessage(done, new ARGUMENTS())));
+        string bos = AsBo(done => net.f_GetMessage(done, new ARGUMENTS()));
+        Assert.Contains("friend_battle_refuse:100\"", bos);
+        Assert.Contains("friend_battle_refuse:500\"", bos);
 
         // a new message from Bo shows on refresh, alone: the server has deleted the others
         AsBo(done => net.f_SendFriendBattle_EnemyWin("facebook:100", 1, 900, 1000, BATTLE_GOLD_TYPE.FRIEND_AND_MM1, done, new ARGUMENTS()));
