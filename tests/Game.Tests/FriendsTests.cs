@@ -23,6 +23,10 @@ public class FriendsTests
         Assert.NotNull(Engine.Find("gui_friend_panel0/btn1_choose/gui_check"));
         GameScene.Tap("dialog_ask_friend(Clone)/btn1_ask");
         Engine.Frames(10);
+        GameScene.Tap("btn1_energy_bar");
+        GameScene.Tap("dialog_buy_energy(Clone)/btn1_askmore");
+        GameScene.Tap("dialog_ask_friend(Clone)/btn1_ask_all");
+        Engine.Frames(10);
 
         // the invite goes out through Facebook's app request
         StringWriter log = new StringWriter();
@@ -31,17 +35,21 @@ public class FriendsTests
         Assert.Contains("FB.AppRequest", log.ToString());
         Assert.Equal(DIALOG_TYPE.NONE, cDialogController.Instance.f_Public_GetCurrentDialogType());
 
-        // Bo's phone: he gives one of his energy
+        // Bo's phone: he gives one of his energy and turns the second ask down
         FacebookPlayer.BootOnTheSameServer(bo);
         FacebookPlayer.LogIn();
         GameScene.Tap("btn1_message");
         Assert.Equal("Player 100 asks you for energy.", GameScene.Text("message0/message_energy_request(Clone)/txt_005_player_name"));
+        Assert.NotNull(Engine.Find("message1/message_energy_request(Clone)"));   // asked twice: chosen, then all
         GameScene.Tap("message0/message_energy_request(Clone)/btn1_yes_message_energy_request");
+        Engine.Frames(10);
+        GameScene.Tap("btn1_message");   // the save after the energy change closed the box
+        GameScene.Tap("message0/message_energy_request(Clone)/btn1_no_message_energy_request");
         Engine.Frames(10);
         Assert.Equal(4, cDataManager.Instance._totalEnergy);
         Assert.Null(Engine.Find("message_energy_request(Clone)"));
 
-        // Ann's phone again: she takes it
+        // Ann's phone again: she takes the one given
         FacebookPlayer.BootOnTheSameServer(ann);
         FacebookPlayer.LogIn();
         Assert.Equal(3, cDataManager.Instance._totalEnergy);
