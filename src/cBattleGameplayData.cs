@@ -338,6 +338,7 @@ public class cBattleGameplayData : cGameplayDataBase
   // Overload
   public override MONSTER_SKILL_INFO f_GetMonsterData(int level)
   {
+    m_CurrentMonsterBattle = level;
     return base.f_GetMonsterData(m_CurrentMonsterBattle);
   }
   /// <summary>

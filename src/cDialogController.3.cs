@@ -1310,11 +1310,11 @@ public partial class cDialogController : MonoBehaviour {
 				// The request message is removed before the coin check, so a player short of coins
 				// loses the message and goes to the coin shop with MESSAGE as the return target.
 				if(cDataManager.Instance._totalCoins >= (int)rMessageInfo.m_Battle_GoldType) {
-					cDataManager.Instance.m_GameplayDataManager.m_BattleGameplayData.f_SetBattleFromUserID(rMessageInfo.m_FromUserID);
-					
 					//Random set map
 					int rNum2 = UnityEngine.Random.Range(0, 3);
 					cDataManager.Instance.m_GameplayDataManager.f_SetMapType_ForBattleGameplay(rNum2);
+					
+					cDataManager.Instance.m_GameplayDataManager.m_BattleGameplayData.f_SetBattleFromUserID(rMessageInfo.m_FromUserID);
 					
 					cDataManager.Instance.m_GameplayDataManager.m_BattleGameplayData.f_SetChallenger(true);
 					
@@ -1335,22 +1335,11 @@ public partial class cDialogController : MonoBehaviour {
 				
 				f_DeleteCurrentDialog();
 				
-				MESSAGE_INFO rMessageInfo = cDataManager.Instance.m_GameplayDataManager.m_BattleGameplayData.f_GetMessageInfo();
+				// The win was paid and saved when the battle ended, so the claim leaves as "btn1_close" does.
+				cDataManager.Instance.m_BoosterDataManager.f_ResetStartUpBooster();
 				
-				// Same 1.9x tier payouts as "btn1_claim_reward", credited immediately here instead
-				// of through a delete callback. The save call below is what persists them.
-				if(rMessageInfo.m_Battle_GoldType == BATTLE_GOLD_TYPE.FRIEND_AND_MM1) {
-					cDataManager.Instance.f_AddCoins(190);
-				}
-				else if(rMessageInfo.m_Battle_GoldType == BATTLE_GOLD_TYPE.MM2) {
-					cDataManager.Instance.f_AddCoins(950);
-				}
-				else if(rMessageInfo.m_Battle_GoldType == BATTLE_GOLD_TYPE.MM3) {
-					cDataManager.Instance.f_AddCoins(1900);
-				}
-				
-				//Save to local and server
-				cDataManager.Instance.f_Public_SaveData(false, f_CallbackAction_SaveDataToCloud);
+				cMain.Instance.f_ChangeGameState(GAME_STATE.WORLDMAP);
+				GS_WorldMap.Instance.f_Public_NeedToRefreshServerData();
 			}
 			break;
 			
@@ -1363,14 +1352,16 @@ public partial class cDialogController : MonoBehaviour {
 				MESSAGE_INFO rMessageInfo = cDataManager.Instance.m_GameplayDataManager.m_BattleGameplayData.f_GetMessageInfo();
 				
 				if(cDataManager.Instance._totalCoins >= (int)rMessageInfo.m_Battle_GoldType) {
-					cDataManager.Instance.m_GameplayDataManager.m_BattleGameplayData.f_SetBattleFromUserID(rMessageInfo.m_FromUserID);
-					
 					//Random set map
 					int rNum2 = UnityEngine.Random.Range(0, 3);
 					cDataManager.Instance.m_GameplayDataManager.f_SetMapType_ForBattleGameplay(rNum2);
 					
+					cDataManager.Instance.m_GameplayDataManager.m_BattleGameplayData.f_SetBattleFromUserID(rMessageInfo.m_FromUserID);
+					
 					cDataManager.Instance.m_GameplayDataManager.m_BattleGameplayData.f_SetChallenger(true);
 					
+					// The battle lost is still loaded, so the play button restarts it with f_Retry.
+					m_IsRetryGame = true;
 					f_ShowDialog_StartBattle(rNum2);
 				}
 				else

@@ -659,6 +659,7 @@ public partial class cDialogController : MonoBehaviour {
                         case "btn1_buy_rune4":
                             GS_WorldMap.Instance.f_Public_UpdateValues();
                             break;
+                        case "btn1_play_battle":
                         case "btn1_play":
                             // A retry restarts the current gameplay instead of changing game
                             // state. The flag is cleared first so the next play takes the normal
@@ -671,7 +672,6 @@ public partial class cDialogController : MonoBehaviour {
                                 GS_GamePlay.Instance.f_Retry();
                             }
                             break;
-                        case "btn1_play_battle":
                         case "btn1_play_boss_event":
                             cMain.Instance.f_ChangeGameState(GAME_STATE.GAMEPLAY);
                             break;
