@@ -11,7 +11,7 @@ public class BattleTests
     static string s_Folder;
 
     // Starts the game for Facebook user ID (a fresh server only for the first user of a test) and logs in
-    // from the splash screen; the player has done the tutorial and is given COINS coins.
+    // from the splash screen; the tutorial is switched off and the player is given COINS coins.
     static void LogIn(string id, bool first, int coins)
     {
         if (first) s_Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
@@ -25,7 +25,6 @@ public class BattleTests
         Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP && Dialog == DIALOG_TYPE.NONE
             && loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 400), "no world map");
         cTutorialController.Instance.f_TurnOffTutorial();
-        cTutorialController.Instance.f_SetTutorialNumber(100);
         cDataManager.Instance.f_AddCoins(coins);
         GS_WorldMap.Instance.f_Public_UpdateValues();
     }

@@ -33,7 +33,6 @@ public class BossEventTests
         Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP
             && loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 300), "no world map");
         cTutorialController.Instance.f_TurnOffTutorial();
-        cTutorialController.Instance.f_SetTutorialNumber(100);
 
         // a guest's world map: the events in their window are open
         Assert.Equal("Boss event open!", GameScene.Text("element_01/element_01/txt_info"));
