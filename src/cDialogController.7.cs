@@ -11,10 +11,10 @@ public partial class cDialogController : MonoBehaviour {
     /// </summary>
     private void f_ReplaceInfo_StartGameplay(int id)
     {
-        // Only element levels have stored stars. Every other mode counts as STAR_0, so it shows
+        // Only normal levels have stored stars. Every other mode counts as STAR_0, so it shows
         // goal 1 and no yellow stars.
         STAR_TYPE _tStarType = STAR_TYPE.STAR_0;
-		if (cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.ELEMENT) {
+		if (cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType() == GAMEPLAY_DATA_TYPE.NORMAL) {
             _tStarType = cDataManager.Instance.m_StarManager.f_GetStarPlayingLevel();
         }
 

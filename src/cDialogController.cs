@@ -471,7 +471,7 @@ public partial class cDialogController : MonoBehaviour
         bool isSucceed = f_ShowDialog(DIALOG_TYPE.START_BATTLE);
         if (isSucceed)
         {
-            f_ReplaceInfo_StartGameplay(battleID);
+            f_ReplaceInfo_StartGameplay(cDataManager.Instance.m_GameplayDataManager.f_GetPlayingLevel());
         }
 
         return isSucceed;

@@ -40,6 +40,8 @@ public class BattleTests
     static void Until(DIALOG_TYPE type, int frames = 400)
     {
         Assert.True(Engine.FramesUntil(() => Dialog == type, frames), "no " + type + ", but " + Dialog);
+        if (type == DIALOG_TYPE.START_BATTLE)   // a battle starts with its map's first monster: its target is shown
+            Assert.Equal("Score " + Target(Battle.f_GetMapID(), 1), GameScene.Text("group_target5/txt_088_goal_score_number"));
     }
 
     // From the world map: a friend battle against the first friend of the list, to the board.

@@ -19,7 +19,7 @@ public class BossEventTests
         GameScene.BootToSplash();
         // the admin's settings on the server: every event open all day but the third, open for 0 minutes
         int n = 0;
-        string settings = Regex.Replace(File.ReadAllText(Path.Combine(Engine.AssetsPath, "Data", "element_map_setting.txt")),
+        string settings = Regex.Replace(File.ReadAllText(Path.Combine(Engine.AssetsPath, "Data", "ServerSettings", "element_map_settings.txt")),
             "\"TE\":\\d+,\"TA\":\"[\\d,]*\",\"TD\":\"[A-Za-z,]*\"",
             m => "\"TE\":" + (++n == 3 ? 0 : 1440) + ",\"TA\":\"0\",\"TD\":\"Monday,Tuesday,Wednesday,Thursday,Friday,Saturday,Sunday\"");
         using (HttpClient http = new HttpClient())
@@ -34,13 +34,13 @@ public class BossEventTests
             && loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 300), "no world map");
         cTutorialController.Instance.f_TurnOffTutorial();
 
-        // a guest's world map: the events in their window are open
-        Assert.Equal("Boss event open!", GameScene.Text("element_01/element_01/txt_info"));
+        // a guest's world map (one level open): the events in their window are open
+        Assert.Equal("Boss event open!", GameScene.Text("element_02/element_02/txt_info"));
         Assert.Null(Engine.Find("element_03/element_03/txt_info"));
         GameScene.Tap("element_03/element_03");
         Assert.Equal(DIALOG_TYPE.NONE, Dialog);
 
-        GameScene.Tap("element_01/element_01");
+        GameScene.Tap("element_02/element_02");
         Assert.Equal(DIALOG_TYPE.BOSS_EVENT, Dialog);
         int left = Left();
         Engine.Frames(90);   // three seconds
@@ -49,7 +49,7 @@ public class BossEventTests
         // the start dialog asks for the fee
         GameScene.Tap("btn1_play_boss_event");
         Assert.Equal(DIALOG_TYPE.START_BOSS, Dialog);
-        Assert.Equal("200 coins", GameScene.Text("btn1_play_boss_event/txt_value"));
+        Assert.Equal("250 coins", GameScene.Text("btn1_play_boss_event/txt_value"));
         Assert.Empty(Engine.Exceptions);
         // the fee is more than the player has
         GameScene.Tap("btn1_play_boss_event");
@@ -57,14 +57,14 @@ public class BossEventTests
         GameScene.Tap("btn1_close");
 
         cDataManager.Instance.f_AddCoins(1000);
-        GameScene.Tap("element_01/element_01");
+        GameScene.Tap("element_02/element_02");
         GameScene.Tap("btn1_play_boss_event");
         GameScene.Tap("btn1_play_boss_event");
         Assert.True(Engine.FramesUntil(GameScene.Idle, 600), "the boss board never waited for a move");
-        Assert.Equal(800, cDataManager.Instance._totalCoins);
+        Assert.Equal(750, cDataManager.Instance._totalCoins);
         Assert.Equal(4, cDataManager.Instance._totalEnergy);
         Assert.Equal(GAMEPLAY_DATA_TYPE.ELEMENT, cDataManager.Instance.m_GameplayDataManager.f_GetGameplayDataType());
-        Assert.Equal(0, cDataManager.Instance.m_GameplayDataManager.f_GetPlayingLevel());
+        Assert.Equal(1, cDataManager.Instance.m_GameplayDataManager.f_GetPlayingLevel());
         Assert.Empty(Engine.Exceptions);
     }
 

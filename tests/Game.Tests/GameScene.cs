@@ -45,12 +45,20 @@ public static class GameScene
     public static void OpenLevel(int level)
     {
         BootToWorldMap();
+        OpenChipsTo(level);
         cDataManager.Instance.m_BoosterDataManager.f_ResetStartUpBooster();
         cDataManager.Instance.m_GameplayDataManager.f_SetPlayingLevel_ForNormalGameplay(level);
         cDialogController.Instance.f_ShowDialog_StartGamePlay(level);
         Assert.True(Engine.FramesUntil(() => Engine.Find("btn1_play") != null, 100), "no start dialog");
         Tap("btn1_play");
         Assert.True(Engine.FramesUntil(Idle, 600), "the board never waited for a move");
+    }
+
+    // The levels before LEVEL won with a star, as the chip of LEVEL is open only then.
+    public static void OpenChipsTo(int level)
+    {
+        for (int i = 0; i <= level; i++)
+            cDataManager.Instance.m_StarManager.f_SetStarAtLevel(i, i < level ? STAR_TYPE.STAR_1 : STAR_TYPE.STAR_0);
     }
 
     // Neither GS_GamePlay nor cMain shows in public that it waits for the player, so their states are read here.

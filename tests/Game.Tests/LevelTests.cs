@@ -26,6 +26,7 @@ public class LevelTests
             GameScene.Tap("chip_01/chip_0star");
         else
         {
+            GameScene.OpenChipsTo(level);
             Data.m_GameplayDataManager.f_SetPlayingLevel_ForNormalGameplay(level);
             cDialogController.Instance.f_ShowDialog_StartGamePlay(level);
         }
