@@ -80,4 +80,21 @@ public static class GameScene
         Assert.True(go != null, "no " + path);
         return go.GetComponent<TextMesh>().text;
     }
+
+    // Sends one request through cServerConnector and runs frames until its network callback answers.
+    public static RESPONSE_TYPE Send(cRequestDataBase request, out object body)
+    {
+        RESPONSE_TYPE? type = null;
+        object reply = null;
+        request.m_CallbackFunc_NetworkControl = (r, t, o) => { type = t; reply = o; };
+        cServerConnector.Instance.f_AddRequest(request.m_RequestType, request);
+        Assert.True(Engine.FramesUntil(() => type != null, 100), "no answer to " + request.m_RequestType);
+        body = reply;
+        return type.Value;
+    }
+
+    public static cRequestDataLogin FacebookLogin(string id, string token)
+    {
+        return new cRequestDataLogin(false, 0) { m_CredentialType = CREDENTIAL_TYPE.FACEBOOK, m_ID = id, m_Token = token, m_UDID = "udid" };
+    }
 }

@@ -59,10 +59,10 @@ public class ServerConnectionTests
         object body;
 
         // no token yet: answered NETWORK_NO_TOKEN at once
-        Assert.Equal(RESPONSE_TYPE.NETWORK_NO_TOKEN, Send(new cRequestDataBase(REQUEST_TYPE.HTTP_GET_PROFILE, 1), out body));
+        Assert.Equal(RESPONSE_TYPE.NETWORK_NO_TOKEN, GameScene.Send(new cRequestDataBase(REQUEST_TYPE.HTTP_GET_PROFILE, 1), out body));
         // a refused login ("400:...") is a failure, and its body still stands as the token
-        Assert.NotEqual(RESPONSE_TYPE.SUCCESS, Send(FacebookLogin("", ""), out body));
-        Assert.Equal(RESPONSE_TYPE.TOKEN_INVALID, Send(new cRequestDataBase(REQUEST_TYPE.HTTP_GET_PROFILE, 2), out body));
+        Assert.NotEqual(RESPONSE_TYPE.SUCCESS, GameScene.Send(GameScene.FacebookLogin("", ""), out body));
+        Assert.Equal(RESPONSE_TYPE.TOKEN_INVALID, GameScene.Send(new cRequestDataBase(REQUEST_TYPE.HTTP_GET_PROFILE, 2), out body));
 
         // cNetworkController meets TOKEN_INVALID with a Facebook re-login; with no session that fails,
         // the game goes offline and the caller hears NETWORK_CONTINUE_OFFLINE_MODE
@@ -71,22 +71,5 @@ public class ServerConnectionTests
         Assert.True(Engine.FramesUntil(() => answer != null, 100));
         Assert.Equal(RESPONSE_TYPE.NETWORK_CONTINUE_OFFLINE_MODE, answer.Value);
         Assert.True(cNetworkController.Instance._IsOfflineMode);
-    }
-
-    // Sends one request through cServerConnector and runs frames until its network callback answers.
-    static RESPONSE_TYPE Send(cRequestDataBase request, out object body)
-    {
-        RESPONSE_TYPE? type = null;
-        object reply = null;
-        request.m_CallbackFunc_NetworkControl = (r, t, o) => { type = t; reply = o; };
-        cServerConnector.Instance.f_AddRequest(request.m_RequestType, request);
-        Assert.True(Engine.FramesUntil(() => type != null, 100), "no answer to " + request.m_RequestType);
-        body = reply;
-        return type.Value;
-    }
-
-    static cRequestDataLogin FacebookLogin(string id, string token)
-    {
-        return new cRequestDataLogin(false, 0) { m_CredentialType = CREDENTIAL_TYPE.FACEBOOK, m_ID = id, m_Token = token, m_UDID = "udid" };
     }
 }
