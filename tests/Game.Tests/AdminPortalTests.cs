@@ -91,9 +91,7 @@ public class AdminPortalTests
             Assert.Equal("OK: user banned", File.ReadAllText(Path.Combine(assets, "Data", "ServerSettings", "userban.txt")));
 
             // the next player, on the same server: the edited boss events on the world map
-            string folder = Path.Combine(assets, "..", "player");
-            MainScene.Build(new SceneOptions { PlayerPrefsPath = Path.Combine(folder, "prefs.json"), PersistentDataPath = Path.Combine(folder, "data") });
-            Assert.True(Engine.FramesUntil(() => Engine.Find("btn1_playnow") != null, 200));
+            GameScene.BootToSplash(null, sameServer: true);
             GameScene.Tap("btn1_playnow");
             Assert.True(Engine.FramesUntil(() => Engine.Find("element_02/element_02/txt_info") != null, 300), "element_02 not open");
             Assert.Equal("Boss event open!", GameScene.Text("element_02/element_02/txt_info"));

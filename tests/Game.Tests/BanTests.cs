@@ -7,7 +7,7 @@ public class BanTests
     [Fact]
     public void AUserTheServerBansFindsBattlesAndBossEventsLockedUntilUnbanned()
     {
-        SceneOptions device = OneServer.Device("100:Ann");
+        SceneOptions device = new SceneOptions { FacebookUser = "100:Ann" };
         GameScene.BootToSplash(device);
         OneServer.SetCloud("100", 0, 0);   // past the tutorial
         Assert.StartsWith("OK", OneServer.Call("/portal_ban_user?pass=admin&facebook_id=100"));
@@ -23,7 +23,7 @@ public class BanTests
 
         // unbanned, the next login's /checking_ban clears it (the save is Facebook-backed now: no /profile)
         Assert.StartsWith("OK", OneServer.Call("/portal_unban_user?pass=admin&facebook_id=100"));
-        OneServer.Boot(device);
+        GameScene.BootToSplash(device, sameServer: true);
         GameScene.Tap("gui_splash(Clone)/btn1_playnow");   // a saved Facebook login: Play now logs in
         OneServer.WaitForWorldMap();
         GameScene.Tap("btn1_battle");

@@ -17,8 +17,7 @@ public class BattleTests
         if (first) s_Folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         SceneOptions o = new SceneOptions { FacebookUser = id + ":Player " + id,
             PlayerPrefsPath = Path.Combine(s_Folder, id + ".json"), PersistentDataPath = Path.Combine(s_Folder, id) };
-        if (first) GameScene.Boot(o); else MainScene.Build(o);
-        Assert.True(Engine.FramesUntil(() => Engine.Find("gui_splash(Clone)/btn1_playnow") != null, 200), "no splash");
+        GameScene.BootToSplash(o, sameServer: !first);
         // a player who has logged in before only has "play now", which logs in again
         GameScene.Tap(Engine.Find("btn1_login_facebook") != null ? "btn1_login_facebook" : "btn1_playnow");
         FieldInfo loading = typeof(cMain).GetField("m_LoadingState", BindingFlags.NonPublic | BindingFlags.Instance);

@@ -36,7 +36,7 @@ public class FriendsTests
         Assert.Equal(DIALOG_TYPE.NONE, cDialogController.Instance.f_Public_GetCurrentDialogType());
 
         // Bo's phone: he gives one of his energy and turns the second ask down
-        FacebookPlayer.BootOnTheSameServer(bo);
+        GameScene.BootToSplash(bo, sameServer: true);
         FacebookPlayer.LogIn();
         GameScene.Tap("btn1_message");
         Assert.Equal("Player 100 asks you for energy.", GameScene.Text("message0/message_energy_request(Clone)/txt_005_player_name"));
@@ -50,7 +50,7 @@ public class FriendsTests
         Assert.Null(Engine.Find("message_energy_request(Clone)"));
 
         // Ann's phone again: she takes the one given
-        FacebookPlayer.BootOnTheSameServer(ann);
+        GameScene.BootToSplash(ann, sameServer: true);
         FacebookPlayer.LogIn();
         Assert.Equal(3, cDataManager.Instance._totalEnergy);
         GameScene.Tap("btn1_message");

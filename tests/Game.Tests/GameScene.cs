@@ -12,23 +12,27 @@ public static class GameScene
 {
     static GameServer.Server s_Server;
 
-    public static void Boot(SceneOptions options = null)
+    // SAMESERVER: keeps the server an earlier boot of the test started, as another start or another phone meets it.
+    public static void Boot(SceneOptions options = null, bool sameServer = false)
     {
         options = options ?? new SceneOptions();
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         options.PlayerPrefsPath = options.PlayerPrefsPath ?? Path.Combine(folder, "prefs.json");
         options.PersistentDataPath = options.PersistentDataPath ?? Path.Combine(folder, "data");
-        if (s_Server != null) s_Server.Stop();
-        s_Server = new GameServer.Server("admin");
-        s_Server.Start(new[] { 1099, 1088 });
+        if (!sameServer)
+        {
+            if (s_Server != null) s_Server.Stop();
+            s_Server = new GameServer.Server("admin");
+            s_Server.Start(new[] { 1099, 1088 });
+        }
         Engine.Log = null;
         MainScene.Build(options);
     }
 
     // Boots and runs frames until the splash screen's buttons are up.
-    public static void BootToSplash(SceneOptions options = null)
+    public static void BootToSplash(SceneOptions options = null, bool sameServer = false)
     {
-        Boot(options);
+        Boot(options, sameServer);
         Assert.True(Engine.FramesUntil(() => Engine.Find("gui_splash(Clone)/btn1_playnow") != null, 200), "no splash screen");
     }
 

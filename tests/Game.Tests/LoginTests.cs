@@ -11,7 +11,7 @@ public class LoginTests
     [Fact]
     public void AFacebookLoginReachesTheWorldMapSignedInAndTheNextStartLogsInByPlayNow()
     {
-        SceneOptions device = OneServer.Device("100:Ann");
+        SceneOptions device = new SceneOptions { FacebookUser = "100:Ann" };
         GameScene.BootToSplash(device);
         string friend = OneServer.Login("200");   // a friend on level 3 of the world map's leaderboard
         Assert.StartsWith("200:", OneServer.Call("/post_score?token=" + friend + "&lb_name=WorldMapLeaderBoard&lb_score=3"));
@@ -26,7 +26,7 @@ public class LoginTests
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "200.png")), "the avatar was not cached");
 
         // the login is saved: the next start hides the Facebook button and Play now logs in with Facebook
-        OneServer.Boot(device);
+        GameScene.BootToSplash(device, sameServer: true);
         Assert.Null(Engine.Find("gui_splash(Clone)/btn1_login_facebook"));
         GameScene.Tap("gui_splash(Clone)/btn1_playnow");
         Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP, 300), "no world map");
@@ -60,7 +60,7 @@ public class LoginTests
     public void AGuestLoggingInWithFacebookChoosesTheCloudSaveOrKeepsTheLocalOne()
     {
         // yes: the cloud save (1234 coins) replaces the guest's
-        SceneOptions device = OneServer.Device("100:Ann");
+        SceneOptions device = new SceneOptions { FacebookUser = "100:Ann" };
         GameScene.BootToSplash(device);
         OneServer.SetCloud("100", 1234, 0);
         Assert.Equal("0", GuestThenConflict(device));
@@ -70,8 +70,8 @@ public class LoginTests
         Assert.Equal(DATA_EXTEND_TYPE.FACEBOOK, cDataManager.Instance._extendDataType);
 
         // no: another guest keeps its own save, now Facebook-backed
-        device = OneServer.Device("100:Ann");
-        OneServer.Boot(device);
+        device = new SceneOptions { FacebookUser = "100:Ann" };
+        GameScene.BootToSplash(device, sameServer: true);
         Assert.Equal("0", GuestThenConflict(device));
         GameScene.Tap("btn1_no_sync");
         OneServer.WaitForWorldMap();
@@ -87,7 +87,7 @@ public class LoginTests
         OneServer.WaitForWorldMap();
         string coins = GameScene.Text("btn1_coin_bar/txt_coin_value");
         Engine.Quit();
-        OneServer.Boot(device);
+        GameScene.BootToSplash(device, sameServer: true);
         GameScene.Tap("gui_splash(Clone)/btn1_login_facebook");
         Assert.True(Engine.FramesUntil(() => Engine.Find("dialog_conflict_data(Clone)") != null, 100), "no conflict dialog");
         return coins;
@@ -99,21 +99,6 @@ public class LoginTests
 static class OneServer
 {
     static readonly HttpClient s_Http = new HttpClient();
-
-    // A new device: its own PlayerPrefs file and data folder, FB = "id:name" or null.
-    public static SceneOptions Device(string fb)
-    {
-        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        return new SceneOptions { FacebookUser = fb, PlayerPrefsPath = Path.Combine(folder, "prefs.json"), PersistentDataPath = Path.Combine(folder, "data") };
-    }
-
-    // Starts the scene again, keeping the server, until the splash's buttons are up.
-    public static void Boot(SceneOptions device)
-    {
-        Engine.Log = null;
-        MainScene.Build(device);
-        Assert.True(Engine.FramesUntil(() => Engine.Find("gui_splash(Clone)/btn1_playnow") != null, 200), "no splash screen");
-    }
 
     public static void LoginFromSplash()
     {

@@ -97,15 +97,6 @@ public class MessageTests
 // A Facebook player's way in, on one server with other players.
 static class FacebookPlayer
 {
-    // Boots again on the server the test's first boot started (GameScene.Boot starts a fresh one), as a second
-    // phone meets the same server.
-    public static void BootOnTheSameServer(SceneOptions options)
-    {
-        Engine.Log = null;
-        MainScene.Build(options);
-        Assert.True(Engine.FramesUntil(() => Engine.Find("gui_splash(Clone)/btn1_playnow") != null, 200), "no splash screen");
-    }
-
     // The splash's Facebook button (play now, once the player has logged in before), until the world map has
     // loaded and the server series has ended.
     public static void LogIn()

@@ -30,7 +30,7 @@ public class SaveTests
     [Fact]
     public void AFacebookUsersSpendIsSavedToTheCloudAndLoadedOnAnotherDevice()
     {
-        GameScene.BootToSplash(OneServer.Device("100:Ann"));
+        GameScene.BootToSplash(new SceneOptions { FacebookUser = "100:Ann" });
         OneServer.SetCloud("100", 1234, 100);   // an earlier save, past the tutorial
         OneServer.LoginFromSplash();
         Assert.Equal("100", GameScene.Text("btn1_rune_bar/txt_rune_value"));
@@ -42,7 +42,7 @@ public class SaveTests
         Assert.True(Engine.FramesUntil(() => cDialogController.Instance.f_Public_GetCurrentDialogType() == DIALOG_TYPE.NONE, 100), "the save never ended");
 
         // another device: the login loads the cloud save (/profile)
-        OneServer.Boot(OneServer.Device("100:Ann"));
+        GameScene.BootToSplash(new SceneOptions { FacebookUser = "100:Ann" }, sameServer: true);
         OneServer.LoginFromSplash();
         Assert.Equal("60", GameScene.Text("btn1_rune_bar/txt_rune_value"));
         Assert.Equal("1234", GameScene.Text("btn1_coin_bar/txt_coin_value"));

@@ -8,7 +8,7 @@ public class ServerConnectionTests
     [Fact]
     public void OnResumeTheWorldMapSyncsWithTheServerAtMostOnceAnHour()
     {
-        GameScene.BootToSplash(OneServer.Device("100:Ann"));
+        GameScene.BootToSplash(new SceneOptions { FacebookUser = "100:Ann" });
         OneServer.LoginFromSplash();
         const string mark = "btn1_message/gui_has_message";
         Assert.Null(Engine.Find(mark));
