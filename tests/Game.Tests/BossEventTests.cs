@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -16,7 +15,7 @@ public class BossEventTests
     [Fact]
     public void AnOpenBossEventCountsDownAndItsPlayTakesTheFeeAndEnergy()
     {
-        GameScene.BootToSplash();
+        GameScene.BootToSplash(GameScene.ReturningPlayer());
         // the admin's settings on the server: every event open all day but the third, open for 0 minutes
         int n = 0;
         string settings = Regex.Replace(File.ReadAllText(Path.Combine(Engine.AssetsPath, "Data", "ServerSettings", "element_map_settings.txt")),
@@ -28,11 +27,7 @@ public class BossEventTests
                 ["pass"] = "admin", ["value"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(settings)) });
             Assert.StartsWith("OK", http.PostAsync("http://127.0.0.1:1088/set_element_map_setting", form).Result.Content.ReadAsStringAsync().Result);
         }
-        GameScene.Tap("gui_splash(Clone)/btn1_playnow");
-        FieldInfo loading = typeof(cMain).GetField("m_LoadingState", BindingFlags.NonPublic | BindingFlags.Instance);
-        Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP
-            && loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 300), "no world map");
-        cTutorialController.Instance.f_TurnOffTutorial();
+        GameScene.PlayNow();
 
         // a guest's world map (one level open): the events in their window are open
         Assert.Equal("Boss event open!", GameScene.Text("element_02/element_02/txt_info"));

@@ -8,8 +8,8 @@ public class FriendsTests
     [Fact]
     public void AFriendAskedForEnergyGivesOneOfHisAndTheAskerGetsIt()
     {
-        SceneOptions ann = ReturningPlayer.Saved(energy: 3, facebookUser: "100:Ann");
-        SceneOptions bo = ReturningPlayer.Saved(facebookUser: "200:Bo");
+        SceneOptions ann = GameScene.ReturningPlayer(energy: 3, fb: "100:Ann");
+        SceneOptions bo = GameScene.ReturningPlayer(fb: "200:Bo");
 
         // Ann's phone; Bo is known to the server, so Ann's login makes him her friend
         GameScene.BootToSplash(ann);

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +31,22 @@ public static class GameScene
         MainScene.Build(options);
     }
 
+    // The options of a returning player whose local save is written here as the game keeps it: the tutorial done, sound on,
+    // levels 1..WON won with 3 stars and the next one open, these coins, runes and energy (energy below 5 counted
+    // back from WAITED, "yyyy_M_d_H_m_s"), and MORE of the save's fields (",\"key\":value"). FB: the local
+    // Facebook user a login signs in ("id:name").
+    public static SceneOptions ReturningPlayer(int won = 0, int coins = 0, int runes = 0, int energy = 5, string waited = "none", string more = "", string fb = null)
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(folder);
+        string json = "{\"tutorial\":100,\"booster\":\"H0_A0_M0\",\"date_time\":\"" + waited + "\",\"total_coins\":" + coins
+            + ",\"total_energy\":" + energy + ",\"total_runes\":" + runes + ",\"opening_level\":" + won
+            + ",\"star_list\":\"" + string.Join("_", new string('3', won).ToCharArray()) + (won > 0 ? "_" : "") + "0\",\"music\":true,\"sfx\":true,\"notification\":true" + more + "}";
+        string prefs = Path.Combine(folder, "prefs.json");
+        File.WriteAllText(prefs, JsonSerializer.Serialize(new Dictionary<string, string> { ["com.mibetor.puzzle"] = StringCipher.Instance.Encrypt(json) }));
+        return new SceneOptions { PlayerPrefsPath = prefs, FacebookUser = fb };
+    }
+
     // Boots and runs frames until the splash screen's buttons are up.
     public static void BootToSplash(SceneOptions options = null, bool sameServer = false)
     {
@@ -36,10 +54,16 @@ public static class GameScene
         Assert.True(Engine.FramesUntil(() => Engine.Find("gui_splash(Clone)/btn1_playnow") != null, 200), "no splash screen");
     }
 
-    // Splash, then play now as a guest, until the world map has loaded (cMain passes touches on only then).
+    // Splash, then play now as a guest.
     public static void BootToWorldMap(SceneOptions options = null)
     {
         BootToSplash(options);
+        PlayNow();
+    }
+
+    // The splash's play now, until the world map has loaded (cMain passes touches on only then).
+    public static void PlayNow()
+    {
         Tap("gui_splash(Clone)/btn1_playnow");
         Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP
             && s_Loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 300), "no world map");

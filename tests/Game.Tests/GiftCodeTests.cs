@@ -36,7 +36,7 @@ public class GiftCodeTests
     [Fact]
     public void AGoodGiftCodePaysItsCoinsAndRunesOnceAndAWrongOrEmptyOneNothing()
     {
-        GameScene.BootToWorldMap(ReturningPlayer.Saved(runes: 1, coins: 2));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(coins: 2, runes: 1));
         string code = NewGiftCode();
         cDataManager data = cDataManager.Instance;
 

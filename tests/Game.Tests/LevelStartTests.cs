@@ -10,7 +10,7 @@ public class LevelStartTests
     [Fact]
     public void PlayingALevelSpendsEnergyAndWithNoneLeftPlayOffersEnergyInstead()
     {
-        WorldMapTests.ReturningPlayer(WorldMapTests.Progress(5, energy: 1));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 4, coins: 5000, runes: 100, energy: 1));
         Assert.Equal("1/5", GameScene.Text("txt_energy_value"));
         GameScene.Tap("chip_05/chip_0star");
         GameScene.Tap("btn1_play");
@@ -37,7 +37,7 @@ public class LevelStartTests
     [Fact]
     public void TheChosenHelperPlaysItsSkillOnceOnTheBoard()
     {
-        WorldMapTests.ReturningPlayer(WorldMapTests.Progress(7));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 6, coins: 5000, runes: 100));
         GameScene.Tap("chip_07/chip_0star");
         GameScene.Tap("btn1_helper");
         Assert.Equal(DIALOG_TYPE.HELPER, Dialog);

@@ -13,14 +13,11 @@ public class LevelTests
     static int Moves { get { return (int)GS_GamePlay.Instance.m_MoveTimeSupporter.remainMove; } }
     internal static cDataManager Data { get { return cDataManager.Instance; } }
 
-    // The world map of a guest who has done the tutorial (and the SETUP given), then the start dialog of level 1
-    // by its chip, or of another level as its chip opens it.
+    // The world map of a player who has done the tutorial, with COINS (and the SETUP given), then the start dialog
+    // of level 1 by its chip, or of another level as its chip opens it.
     internal static void StartDialog(int coins = 0, int level = 0, Action setup = null)
     {
-        GameScene.BootToWorldMap();
-        cTutorialController.Instance.f_TurnOffTutorial();
-        cTutorialController.Instance.f_SetTutorialDone();
-        Data.f_AddCoins(coins);
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(coins: coins));
         if (setup != null) setup();
         if (level == 0)
             GameScene.Tap("chip_01/chip_0star");

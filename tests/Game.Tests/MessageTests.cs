@@ -24,7 +24,7 @@ public class MessageTests
     [Fact]
     public void BattleMessagesAreClaimedDeletedRefundedRefusedClearedAndRefreshed()
     {
-        SceneOptions ann = ReturningPlayer.Saved(coins: 10, facebookUser: "100:Ann");
+        SceneOptions ann = GameScene.ReturningPlayer(coins: 10, fb: "100:Ann");
         GameScene.BootToSplash(ann);
         cNetworkController net = cNetworkController.Instance;
         FacebookPlayer.ServerLogin("100");   // Ann is known to the server

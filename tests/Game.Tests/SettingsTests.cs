@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using SimpleJSON;
 using UnityEngine;
@@ -13,20 +12,11 @@ public class SettingsTests
         return JSON.Parse(StringCipher.Instance.Decrypt(PlayerPrefs.GetString("com.mibetor.puzzle")));
     }
 
-    // A player past the tutorial (its first step closed, the rest marked done as the game's restore does).
-    static void BootPastTutorial(SceneOptions options)
-    {
-        GameScene.BootToWorldMap(options);
-        cTutorialController.Instance.f_TurnOffTutorial();
-        cTutorialController.Instance.f_SetTutorialDone();
-    }
-
     [Fact]
     public void TheSettingsTurnSoundMusicAndNotificationsOffSwitchToVietnameseAndOpenTheCreditsAndTheNextStartKeepsThem()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-        SceneOptions options = new SceneOptions { PlayerPrefsPath = Path.Combine(folder, "prefs.json"), PersistentDataPath = Path.Combine(folder, "data") };
-        BootPastTutorial(options);
+        SceneOptions options = GameScene.ReturningPlayer();   // Boot fills in its data folder; the next start reuses both
+        GameScene.BootToWorldMap(options);
         GameScene.Tap("btn1_setting");
         Assert.True(Engine.FramesUntil(() => Engine.Find("dialog_setting(Clone)/btn4_sound") != null, 100), "no settings dialog");
         Assert.Equal("Settings", GameScene.Text("dialog_setting(Clone)/txt_154_setting"));

@@ -11,8 +11,9 @@ public class ShareTests
     [Fact]
     public void ALevelWonIsSharedToFacebookFromItsResultDialogs()
     {
-        GameScene.BootToSplash(ReturningPlayer.Saved(facebookUser: "100:Ann"));
+        GameScene.BootToSplash(GameScene.ReturningPlayer(fb: "100:Ann"));
         FacebookPlayer.LogIn();
+        UnityEngine.Random.InitState(1);   // the board's refills, not what the boot drew, decide whether the green matches below win
         GameScene.Tap("chip_01/chip_0star");
         GameScene.Tap("btn1_play");
         Assert.True(Engine.FramesUntil(GameScene.Idle, 600), "the board never waited for a move");

@@ -8,7 +8,7 @@ public class ShopTests
     [Fact]
     public void RunePacksBoughtInTheShopEndUnpaidAndGrantNothing()
     {
-        GameScene.BootToWorldMap(ReturningPlayer.Saved(runes: 7));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(runes: 7));
         GameScene.Tap("btn1_rune_bar");
         Assert.NotNull(Engine.Find("dialog_buy_rune(Clone)"));
 
@@ -40,7 +40,7 @@ public class ShopTests
     [Fact]
     public void RunesBuyCoinsAndAnEnergyRefillAndTooFewRunesOpenTheRuneShop()
     {
-        GameScene.BootToWorldMap(ReturningPlayer.Saved(runes: 100, energy: 2));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(runes: 100, energy: 2));
         cDataManager data = cDataManager.Instance;
 
         GameScene.Tap("btn1_coin_bar");
@@ -68,7 +68,7 @@ public class ShopTests
     [Fact]
     public void RunesBuyFiveMoreMovesWhenALevelRunsOut()
     {
-        GameScene.BootToWorldMap(ReturningPlayer.Saved(runes: 25, levelsWon: 15));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 15, runes: 25));
         GameScene.Tap("chip_16/chip_0star");
         GameScene.Tap("btn1_play");
         Assert.True(Engine.FramesUntil(GameScene.Idle, 600), "the board never waited for a move");
@@ -92,24 +92,5 @@ public class ShopTests
             skip = GS_GamePlay.Instance.m_MoveTimeSupporter.remainMove < moves ? 0 : skip + 1;
         }
         Assert.True(Engine.FramesUntil(() => Engine.Find("dialog_more_move(Clone)") != null, 300), "no out-of-moves dialog");
-    }
-}
-
-// A player who has played before: the tutorial done, the given runes, coins and energy, and the first levels won
-// (3 stars), in the local save.
-static class ReturningPlayer
-{
-    public static SceneOptions Saved(int runes = 0, int coins = 0, int energy = 5, string facebookUser = null, int levelsWon = 0)
-    {
-        SceneOptions options = new SceneOptions { FacebookUser = facebookUser };
-        GameScene.BootToSplash(options);   // fills in the PlayerPrefs path the later boots reuse
-        cTutorialController.Instance.f_SetTutorialDone();
-        cDataManager data = cDataManager.Instance;
-        data.f_AddRunes(runes);
-        data.f_AddCoins(coins);
-        while (data._totalEnergy > energy) data.f_CheckAndSubEnergy();
-        for (int level = 0; level <= levelsWon; level++) data.m_StarManager.f_SetStarAtLevel(level, level < levelsWon ? STAR_TYPE.STAR_3 : STAR_TYPE.STAR_0);
-        data.f_Public_SaveDataToLocal();
-        return options;
     }
 }

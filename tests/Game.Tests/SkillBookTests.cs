@@ -22,8 +22,7 @@ public class SkillBookTests
     public void TheBookSelectsEquipsUnequipsAndUpgradesAndClosingItAfterTheCoinShopStillSavesToTheCloud()
     {
         // Rock Missile and Power Thunder unlocked, Rock Missile equipped
-        WorldMapTests.ReturningPlayer(WorldMapTests.Progress(5, coins: 2200)
-            + ",\"book_list\":\"0_0_-1_-1_-1_-1_-1_-1_-1_-1|0_-1_-1\"", "1001:Ann");
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 4, coins: 2200, runes: 100, more: ",\"book_list\":\"0_0_-1_-1_-1_-1_-1_-1_-1_-1|0_-1_-1\"", fb: "1001:Ann"));
         WorldMapTests.LogInFromTheMap();
         GameScene.Tap("btn1_skill_book");
         Assert.Equal(DIALOG_TYPE.SKILLBOOK, Dialog);

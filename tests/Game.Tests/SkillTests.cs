@@ -74,6 +74,7 @@ public class SkillTests
             cDataManager.Instance.m_UserSkillDataManager.f_UnlockSkill(0);
             cDataManager.Instance.m_UserSkillDataManager.f_SelectSkill(0);
         });
+        UnityEngine.Random.InitState(1);   // a board whose first swap sets off no long chain, whatever the boot drew
         LevelTests.Play();
         int turn = cDataManager.Instance.m_GameplayDataManager.f_GetMonsterSkillInfo(Level).m_Turn;
         Assert.Equal(turn.ToString(), Turn);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -9,26 +8,6 @@ using Xunit;
 // level-5 gift and rate-us after a won level, more games and the ads with no content.
 public class WorldMapTests
 {
-    // The local save of a returning player, written as the game keeps it (tutorial done), then play now as a
-    // guest up to the world map. FB: the local Facebook user a later login signs in ("id:name").
-    internal static void ReturningPlayer(string save, string fb = null)
-    {
-        string prefs = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N") + ".json");
-        Directory.CreateDirectory(Path.GetDirectoryName(prefs));
-        string json = "{\"tutorial\":100,\"booster\":\"H0_A0_M0\"," + save + "}";
-        File.WriteAllText(prefs, JsonSerializer.Serialize(new Dictionary<string, string> {
-            ["com.mibetor.puzzle"] = StringCipher.Instance.Encrypt(json) }));
-        GameScene.BootToWorldMap(new SceneOptions { PlayerPrefsPath = prefs, FacebookUser = fb });
-        Engine.Log = new StringWriter();
-    }
-
-    // Levels 1..open-1 won with 3 stars, level OPEN playable; energy below 5 counted back from WAITED.
-    internal static string Progress(int open, int coins = 5000, int energy = 5, int runes = 100, string waited = "none")
-    {
-        return "\"date_time\":\"" + waited + "\",\"total_coins\":" + coins + ",\"total_energy\":" + energy + ",\"total_runes\":" + runes
-            + ",\"opening_level\":" + (open - 1) + ",\"star_list\":\"" + string.Join("_", new string('3', open - 1).ToCharArray()) + (open > 1 ? "_" : "") + "0\"";
-    }
-
     internal static DIALOG_TYPE Dialog { get { return cDialogController.Instance.f_Public_GetCurrentDialogType(); } }
     internal static string Log { get { return Engine.Log.ToString(); } }
 
@@ -86,7 +65,7 @@ public class WorldMapTests
     public void TheMapShowsTheSavedProgressRegeneratesEnergyAndAChipOpensItsLevel()
     {
         // two energy left 70 minutes ago: two came back while away, the next in 20 minutes
-        ReturningPlayer(Progress(5, energy: 2, waited: DateTime.Now.AddMinutes(-70).ToString("yyyy_M_d_H_m_s")));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 4, coins: 5000, runes: 100, energy: 2, waited: DateTime.Now.AddMinutes(-70).ToString("yyyy_M_d_H_m_s")));
         Assert.Equal("chip_3star", Sprite("chip_04/chip_3star"));
         Assert.NotNull(Engine.Find("chip_05/chip_0star"));
         Assert.NotNull(Engine.Find("chip_05/we2_arrow"));
@@ -131,7 +110,8 @@ public class WorldMapTests
     [Fact]
     public void EachTopBarButtonOpensItsDialogAndTheFacebookOnesAskAGuestToLogInFirst()
     {
-        ReturningPlayer(Progress(5), "1001:Ann");
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 4, coins: 5000, runes: 100, fb: "1001:Ann"));
+        Engine.Log = new StringWriter();
         Assert.Equal(DIALOG_TYPE.BUY_MORE_COIN, Open("btn1_coin_bar"));
         Assert.Equal(DIALOG_TYPE.BUY_MORE_RUNE, Open("btn1_rune_bar"));
         Assert.Equal(DIALOG_TYPE.BUY_ENERGY, Open("btn1_energy_bar"));
@@ -155,7 +135,7 @@ public class WorldMapTests
     [Fact]
     public void Level5WonWithThreeStarsGivesTheGiftOnTheMapAndRateUsFollows()
     {
-        ReturningPlayer(Progress(5));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 4, coins: 5000, runes: 100));
         WinLevel(5, 11000);   // 3 stars: 140 coins and 1 rune
         Assert.Equal(DIALOG_TYPE.GIFT_LV5, Dialog);
         Assert.Equal("101", GameScene.Text("txt_rune_value"));
@@ -177,7 +157,7 @@ public class WorldMapTests
     [Fact]
     public void RateUsAfterASkillIsUnlockedShowsOnceAndLaterDoesNotBringItBackOnTheNextReturn()
     {
-        ReturningPlayer(Progress(20));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 19, coins: 5000, runes: 100));
         WinLevel(20, 25000);   // 3 stars on level 20 unlock a skill
         Assert.Equal(DIALOG_TYPE.RATE_US, Dialog);
         GameScene.Tap("btn1_remind");
@@ -198,7 +178,8 @@ public class WorldMapTests
     [Fact]
     public void MoreGamesShowsTheOtherGamesImageAndItOpensItsStorePage()
     {
-        ReturningPlayer(Progress(5));
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 4, coins: 5000, runes: 100));
+        Engine.Log = new StringWriter();
         Assert.NotNull(Engine.Find("more_game_mark/btn1_more_game"));   // the cross-promote list came
         GameScene.Tap("btn1_more_game");
         Assert.Equal(DIALOG_TYPE.MORE_GAME, Dialog);
@@ -215,7 +196,7 @@ public class WorldMapTests
     [Fact]
     public void AdsWithNoContentLeaveTheDialogsAndThePurseAsTheyWere()
     {
-        ReturningPlayer(Progress(6));   // from level 6 on, dialogs ask for a banner
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer(won: 5, coins: 5000, runes: 100));   // from level 6 on, dialogs ask for a banner
         GameScene.Tap("btn1_skill_book");
         Assert.Equal(DIALOG_TYPE.SKILLBOOK, Dialog);
         GameScene.Tap("btn1_close");
