@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -21,12 +20,8 @@ public class BossEventTests
         string settings = Regex.Replace(File.ReadAllText(Path.Combine(Engine.AssetsPath, "Data", "ServerSettings", "element_map_settings.txt")),
             "\"TE\":\\d+,\"TA\":\"[\\d,]*\",\"TD\":\"[A-Za-z,]*\"",
             m => "\"TE\":" + (++n == 3 ? 0 : 1440) + ",\"TA\":\"0\",\"TD\":\"Monday,Tuesday,Wednesday,Thursday,Friday,Saturday,Sunday\"");
-        using (HttpClient http = new HttpClient())
-        {
-            FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> {
-                ["pass"] = "admin", ["value"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(settings)) });
-            Assert.StartsWith("OK", http.PostAsync("http://127.0.0.1:1088/set_element_map_setting", form).Result.Content.ReadAsStringAsync().Result);
-        }
+        Assert.StartsWith("OK", OneServer.Portal("/set_element_map_setting", new Dictionary<string, string> {
+            ["pass"] = "admin", ["value"] = Convert.ToBase64String(Encoding.UTF8.GetBytes(settings)) }));
         GameScene.PlayNow();
 
         // a guest's world map (one level open): the events in their window are open

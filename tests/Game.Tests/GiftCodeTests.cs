@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
@@ -12,12 +11,11 @@ public class GiftCodeTests
     static string NewGiftCode()
     {
         string today = DateTime.Now.Day + "-" + DateTime.Now.Month + "-" + DateTime.Now.Year;
-        using HttpClient http = new HttpClient();
-        HttpResponseMessage reply = http.PostAsync("http://127.0.0.1:1088/generate_giftcode", new FormUrlEncodedContent(new Dictionary<string, string> {
+        string reply = OneServer.Portal("/generate_giftcode", new Dictionary<string, string> {
             ["pass"] = "admin", ["game_name"] = "Puzzle Monsters", ["platform_name"] = "Android", ["start_date"] = today,
             ["end_date"] = today, ["code_count"] = "1", ["campain_name"] = "test", ["embed_data"] = "{\"total_gold\":300,\"total_runes\":12}",
-        })).Result;
-        using JsonDocument json = JsonDocument.Parse(reply.Content.ReadAsStringAsync().Result);
+        });
+        using JsonDocument json = JsonDocument.Parse(reply);
         return json.RootElement.GetProperty("gift_codes")[0].GetString();
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -118,6 +119,13 @@ static class OneServer
     public static string Call(string pathAndQuery)
     {
         return s_Http.GetStringAsync("http://127.0.0.1:1099" + pathAndQuery).GetAwaiter().GetResult();
+    }
+
+    // A form posted to the admin portal's port, as the portal sends it; the reply as sent.
+    public static string Portal(string path, Dictionary<string, string> form)
+    {
+        return s_Http.PostAsync("http://127.0.0.1:1088" + path, new FormUrlEncodedContent(form)).GetAwaiter().GetResult()
+            .Content.ReadAsStringAsync().GetAwaiter().GetResult();
     }
 
     // The session token of user ID, logged in from another device.

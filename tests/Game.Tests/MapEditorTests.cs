@@ -49,6 +49,16 @@ public class MapEditorTests
         Engine.Frames(3);
     }
 
+    // The map's file name typed, then BUTTON ("Save" or "Load"), which reports "BUTTON Done!".
+    static void MapFile(string button)
+    {
+        Engine.GuiType("#0", "test_map.png");
+        Engine.Frames(2);
+        Engine.GuiClick(button);
+        Engine.Frames(2);
+        Assert.Contains(button + " Done!", Engine.DescribeScene());
+    }
+
     [Fact]
     public void PaintedCellsAreSavedAsAMapImageAndLoadBackIntoANewEditor()
     {
@@ -62,21 +72,13 @@ public class MapEditorTests
             Palette(1);      // space
             Board(0, 7);
             Assert.Equal(MAP_ITEM_TYPE.STONE, Editor.m_PieceArray[3, 2]);
-            Engine.GuiType("#0", "test_map.png");
-            Engine.Frames(2);
-            Engine.GuiClick("Save");
-            Engine.Frames(2);
-            Assert.Contains("Save Done!", Engine.DescribeScene());
+            MapFile("Save");
             Assert.True(File.Exists(Path.Combine(assets, "Resources", "maps", "test_map.png")));
 
             // a new editor: empty until the map is loaded
             BootEditor();
             Assert.Equal(MAP_ITEM_TYPE.NONE, Editor.m_PieceArray[3, 2]);
-            Engine.GuiType("#0", "test_map.png");
-            Engine.Frames(2);
-            Engine.GuiClick("Load");
-            Engine.Frames(2);
-            Assert.Contains("Load Done!", Engine.DescribeScene());
+            MapFile("Load");
             Assert.Equal(MAP_ITEM_TYPE.STONE, Editor.m_PieceArray[3, 2]);
             Assert.Equal(MAP_ITEM_TYPE.SPACE, Editor.m_PieceArray[0, 7]);
             Assert.Equal(MAP_ITEM_TYPE.NONE, Editor.m_PieceArray[4, 2]);

@@ -112,11 +112,7 @@ static class FacebookPlayer
     // and the game's next requests carry that user's session.
     public static void ServerLogin(string facebookId)
     {
-        RESPONSE_TYPE? type = null;
-        cRequestDataLogin login = new cRequestDataLogin(false, 0) { m_CredentialType = CREDENTIAL_TYPE.FACEBOOK, m_ID = facebookId, m_Token = "token-" + facebookId, m_UDID = "udid" };
-        login.m_CallbackFunc_NetworkControl = (r, t, o) => type = t;
-        cServerConnector.Instance.f_AddRequest(login.m_RequestType, login);
-        Assert.True(Engine.FramesUntil(() => type != null, 100), "no login answer");
-        Assert.Equal(RESPONSE_TYPE.SUCCESS, type.Value);
+        object body;
+        Assert.Equal(RESPONSE_TYPE.SUCCESS, GameScene.Send(GameScene.FacebookLogin(facebookId, "token-" + facebookId), out body));
     }
 }

@@ -1,4 +1,3 @@
-using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -13,9 +12,7 @@ public class SkillBookTests
     // The cloud profile the server stand-in holds for the logged-in player.
     static string CloudProfile()
     {
-        using (HttpClient http = new HttpClient())
-            return http.GetStringAsync("http://127.0.0.1:1099/profile?token=" + cServerConnector.Instance.AccessToken
-                + "&filter=" + cServerConnector.Instance._gameName).Result;
+        return OneServer.Call("/profile?token=" + cServerConnector.Instance.AccessToken + "&filter=" + cServerConnector.Instance._gameName);
     }
 
     [Fact]
