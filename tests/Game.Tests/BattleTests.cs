@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,9 +19,7 @@ public class BattleTests
         GameScene.BootToSplash(o, sameServer: !first);
         // a player who has logged in before only has "play now", which logs in again
         GameScene.Tap(Engine.Find("btn1_login_facebook") != null ? "btn1_login_facebook" : "btn1_playnow");
-        FieldInfo loading = typeof(cMain).GetField("m_LoadingState", BindingFlags.NonPublic | BindingFlags.Instance);
-        Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP && Dialog == DIALOG_TYPE.NONE
-            && loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 400), "no world map");
+        Assert.True(Engine.FramesUntil(() => GameScene.MapLoaded() && Dialog == DIALOG_TYPE.NONE, 400), "no world map");
         cTutorialController.Instance.f_TurnOffTutorial();
         cDataManager.Instance.f_AddCoins(coins);
         GS_WorldMap.Instance.f_Public_UpdateValues();

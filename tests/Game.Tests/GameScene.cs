@@ -65,8 +65,7 @@ public static class GameScene
     public static void PlayNow()
     {
         Tap("gui_splash(Clone)/btn1_playnow");
-        Assert.True(Engine.FramesUntil(() => cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP
-            && s_Loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY", 300), "no world map");
+        Assert.True(Engine.FramesUntil(MapLoaded, 300), "no world map");
     }
 
     // The level's start dialog and its play button, as a chip on the world map opens it, until the board waits.
@@ -92,6 +91,7 @@ public static class GameScene
     // Neither GS_GamePlay nor cMain shows in public that it waits for the player, so their states are read here.
     static readonly FieldInfo s_State = typeof(GS_GamePlay).GetField("m_GameState", BindingFlags.NonPublic | BindingFlags.Instance);
     static readonly FieldInfo s_Loading = typeof(cMain).GetField("m_LoadingState", BindingFlags.NonPublic | BindingFlags.Instance);
+    public static bool MapLoaded() { return cMain.Instance.f_GetGameState() == GAME_STATE.WORLDMAP && s_Loading.GetValue(cMain.Instance).ToString() == "GAMEPLAY"; }
     public static bool Idle() { return s_State.GetValue(GS_GamePlay.Instance).ToString() == "STEP04_USER_DRAG_AND_DROP"; }
 
     // A tap on the active object NAME (or a path ending parent/NAME), then the frames that deliver the click.
