@@ -75,14 +75,14 @@ public class cAnchor : MonoBehaviour
                         f_vPosition.x = Screen.width - (m_DefaultViewSize.x - f_vPivot.x) * cGlobalSettings.Instance._Scale;
                         break;
                     case ANCHOR_TYPE.SCALE_SIDE:
-                        f_vPosition.x = Screen.width - f_vPivot.x * (Screen.width / m_DefaultViewSize.x);
+                        f_vPosition.x = Screen.width - (m_DefaultViewSize.x - f_vPivot.x) * (Screen.width / m_DefaultViewSize.x);
                         break;
                 }
                 if (m_X_AnchorData.m_IsSnapSide)
                 {
-                    if (f_vPosition.x < (f_vHalfSize.x / 2f))
+                    if (f_vPosition.x + (f_vHalfSize.x / 2f) > Screen.width)
                     {
-                        f_vPosition.x = (f_vHalfSize.x / 2f);
+                        f_vPosition.x = Screen.width - (f_vHalfSize.x / 2f);
                     }
                 }
                 break;
