@@ -204,6 +204,11 @@ public class cAssetBundleController : MonoBehaviour
 			f_DownloadAssetControl(m_AssetBundleUrl_Main);
 			f_DownloadAssetControl(m_AssetBundleUrl_Sprite);
 		}
+		else if(m_AssetInfoList.Count == 0)
+		{
+			// The link list is not parsed yet, so the main pack is loaded from the cache first.
+			StartCoroutine(f_LoadAssetBundleFromCache(m_AssetBundleName_Main, string.Empty));
+		}
 		else
 		{
 			Debug.Log("88888");
@@ -410,7 +415,7 @@ public class cAssetBundleController : MonoBehaviour
 		
 		yield return www;
 		
-		// On a load error the result is only logged, and no callback is made.
+		// On a load error the result is logged, and a pending main or sprite request gets the error.
 		if(www.error == null)
 		{
 			cLog.Instance.f_Debug("Load asset bundle o " + path);
@@ -419,6 +424,10 @@ public class cAssetBundleController : MonoBehaviour
 		else
 		{
 			cLog.Instance.f_Debug("Khong load duoc asset bundle o " + path + " error = " + www.error);
+			if(assetBundleName == m_AssetBundleName_Main || assetBundleName == m_AssetBundleName_Sprite)
+			{
+				f_CallBack(www.error);
+			}
 		}
 	}
 	
@@ -433,6 +442,10 @@ public class cAssetBundleController : MonoBehaviour
 		if(assetBundleName == m_AssetBundleName_Main)
 		{
 			f_ParsingAssetBundle_Main(assetBundle);
+			if(m_CallBack_Command == ASSET_BUNDLE_CALLBACK_COMMAND.CHECK_RETINA_RESOURCE_AND_DOWNLOAD && m_CallBackFunc_AssetBundleCommand != null)
+			{
+				f_CheckingAndDownloadMissingAssetBundles();
+			}
 
 			// The state becomes DOWNLOADING if any listed pack file is missing from
 			// persistentDataPath.
@@ -493,9 +506,9 @@ public class cAssetBundleController : MonoBehaviour
 		// links
 		m_AssetInfoList.Clear();
 		char[] difNewLine = {'\n'};
-		// The text is split on '\n' only, so a trailing newline yields an empty entry and '\r'
-		// stays on each line. An empty line gives an ASSET_INFO with an empty link and name.
-		string[] temp = str.Split(difNewLine);
+		// The links text is split on '\n' and '\r' with empty entries dropped, so a trailing
+		// newline or CRLF line endings add no extra entries.
+		string[] temp = str.Split(new char[]{'\n', '\r'}, System.StringSplitOptions.RemoveEmptyEntries);
 		for(int i = 0; i < temp.Length; i ++)
 		{
 			m_AssetInfoList.Add(new ASSET_INFO(temp[i]));
@@ -518,9 +531,10 @@ public class cAssetBundleController : MonoBehaviour
 		if(m_CallBackFunc_AssetBundleCommand != null)
 		{
 			Debug.Log("ccccccc  " + m_CallBack_Command);
-			m_CallBackFunc_AssetBundleCommand(m_CallBack_Command, error);
-			// Clearing the callback after the call lets the next request register its own.
+			CallBackFunc_AssetBundleCommand callbackFunc = m_CallBackFunc_AssetBundleCommand;
+			// Clearing the callback before the call lets the next request register its own.
 			m_CallBackFunc_AssetBundleCommand = null;
+			callbackFunc(m_CallBack_Command, error);
 		}
 	}
 }
