@@ -35,6 +35,7 @@ public class cBattleGameplayData : cGameplayDataBase
     for (int i = 0; i < lineList.Length; ++i)
     {
       SimpleJSON.JSONNode data = SimpleJSON.JSON.Parse(lineList[i]);
+      if (data == null) continue;
 
       GAMEPLAY_DATA gameplayData = new GAMEPLAY_DATA();
       gameplayData.f_Initiation();
