@@ -124,6 +124,7 @@ public class cBoosterSupporter
 			if( cDataManager.Instance.m_BoosterDataManager.f_GetBoosterValue(BOOSTER_TYPE.HAMMER) == 0)
 			{
 				f_ReleaseButton(BOOSTER_TYPE.HAMMER);
+				m_SelectedItem = BOOSTER_TYPE.NONE;
 				cDialogController.Instance.f_ShowDialog(DIALOG_TYPE.BUY_HAMMER);
 				return false;
 			}
@@ -149,6 +150,7 @@ public class cBoosterSupporter
 			if( cDataManager.Instance.m_BoosterDataManager.f_GetBoosterValue(BOOSTER_TYPE.MAGIC_GEM) == 0)
 			{
 				f_ReleaseButton(BOOSTER_TYPE.MAGIC_GEM);
+				m_SelectedItem = BOOSTER_TYPE.NONE;
 				cDialogController.Instance.f_ShowDialog(DIALOG_TYPE.BUY_MAGIC);
 				return false;
 			}
