@@ -204,9 +204,9 @@ public class cButtonController : MonoBehaviour
                     return;
                 }
                 cSoundController.Instance.f_PlayMusic("tap", true);
-                // Choose and skill buttons react only in the NORMAL user state, so disabled or
-                // counting-down buttons neither animate nor fire.
-                if (m_UserState == BUTTON_USER_STATE.NORMAL)
+                // Choose and skill buttons react only in the NORMAL and HIGHLIGHT user states, so
+                // disabled or counting-down buttons neither animate nor fire.
+                if (m_UserState == BUTTON_USER_STATE.NORMAL || m_UserState == BUTTON_USER_STATE.HIGHLIGHT)
                 {
                     f_SwitchAnimation(BUTTON_ANIMATION_STATE.S02_CLICK_AND_RELEASE_WHEN_FOCUS);
                 }
