@@ -165,7 +165,9 @@ public class cCrossPromote : MonoBehaviour {
 		m_List [index] = cpi;
 	
 		// The current index moves to the pending pick only once its texture is stored.
-		m_CurrentIndex = m_NextIndex;
+		if (index == m_NextIndex) {
+			m_CurrentIndex = m_NextIndex;
+		}
 
 	}
 
