@@ -19,6 +19,7 @@ public class cDroppingGem {
     private int m_Column;
     private bool m_WillBeDestroy;
     private DROPPING_GEM_STATES m_State;
+    private DROPPING_GEM_STATES m_StateAfterDelay = DROPPING_GEM_STATES.DROPPING_TO_NORMAL;
 
     private cPositionController m_PositionController;
 
@@ -85,6 +86,9 @@ public class cDroppingGem {
         m_StartDelayTime = Time.time;
 
         m_TotalDelayTime = delayTime;
+        if (m_State != DROPPING_GEM_STATES.DELAYING) {
+            m_StateAfterDelay = (m_State == DROPPING_GEM_STATES.DROPPING_TO_WAITING) ? DROPPING_GEM_STATES.DROPPING_TO_WAITING : DROPPING_GEM_STATES.DROPPING_TO_NORMAL;
+        }
         m_State = DROPPING_GEM_STATES.DELAYING;
     }
 
@@ -110,7 +114,7 @@ public class cDroppingGem {
                 // turned into distance.
                 if (dalayingTime >= m_TotalDelayTime) {
                     m_StartDroppingTime = currentTime;
-                    m_State = DROPPING_GEM_STATES.DROPPING_TO_NORMAL;
+                    m_State = m_StateAfterDelay;
                 }
                 break;
             }
@@ -275,12 +279,14 @@ public class cDroppingGem {
             }
 
         } else {
+            int moved = (int)next_position_y - position.y;
             position.y = (int)next_position_y;
             m_Gem.f_SetPositionLeftTop (position);
-            // The clock restarts at every partial step, so each frame moves only elapsed-time
-            // times m_DropSpeed from the current position; truncating to int drops the fraction,
-            // e.g. 0.9 pixels per frame never moves the gem.
-            m_StartDroppingTime = currentTime;
+            // The clock advances only by the time the whole pixels moved took, so the fraction
+            // left over by truncating to int carries into the next frame.
+            if (moved > 0) {
+                m_StartDroppingTime += moved / (float)m_DropSpeed;
+            }
         }
     }
 
