@@ -488,6 +488,7 @@ public class cEffectController : MonoBehaviour
                         }
                         else
                         {
+                            grandChid.gameObject.SetActive(true);
                             int so0 = combo / 10;
                             SpriteRenderer spr0 = grandChid.gameObject.GetComponent<SpriteRenderer>();
                             spr0.sprite = cResourceController.Instance.f_LoadSprite("text_" + so0);
