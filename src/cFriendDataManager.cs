@@ -290,6 +290,8 @@ public class cFriendDataManager
 			normalFriendList.RemoveAt(random);
 		}
 
+		addFacebookFriendNumber = m_FriendListTemp.Count;
+
 		if (addFacebookFriendNumber < 20)
 		{
 			int addStrangeNumber = m_StrangeHelperDic.Count;
