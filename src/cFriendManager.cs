@@ -187,9 +187,9 @@ public class FRIEND_INFO
 
     public bool f_IsOnlineHelperTime()
     {
-        // The login time minus the current time is negative for any login in the past, so every
-        // past login passes this check.
-        if ((m_LoginDateTime - cDataManager.Instance.f_GetCurrentDateTime()).TotalSeconds < cGlobalSettings.Instance.m_HelperTime)
+        // The time elapsed since the last login must be less than m_HelperTime seconds for this
+        // check to pass.
+        if ((cDataManager.Instance.f_GetCurrentDateTime() - m_LoginDateTime).TotalSeconds < cGlobalSettings.Instance.m_HelperTime)
         {
             return (true);
         }
