@@ -352,7 +352,7 @@ public class cMap
     public void f_SetTrunk(Vector2i location, bool isRight)
     {
         // A trunk is registered for counting so that f_NewMoves can age and remove it.
-        m_CountingList.Add(location);
+        if (!m_CountingList.Contains(location)) m_CountingList.Add(location);
 
         if (isRight)
         {
@@ -391,7 +391,7 @@ public class cMap
     public void f_SetMist(Vector2i location, int mistType)
     {
         // Mist is registered for counting in the same way as trunks.
-        m_CountingList.Add(location);
+        if (!m_CountingList.Contains(location)) m_CountingList.Add(location);
         m_MapItemMatrix[location.x, location.y].f_AddNewMapItemWithSpriteX(
             MAP_ITEM_TYPE.MIST,
             location,
