@@ -196,10 +196,10 @@ public class cMapGenerator : MonoBehaviour {
 		Vector2i t_gem_size = cGlobalSettings.Instance._GemSize;
 		int t_x = (int)m_BoardRect.x;
 		int t_y = (int)m_BoardRect.y;
-		for (int y = 0; y < m_BoardSize.width; y++)
+		for (int y = 0; y < m_BoardSize.height; y++)
 		{
 			t_x = (int)m_BoardRect.x;
-			for (int x = 0; x < m_BoardSize.height; x++)
+			for (int x = 0; x < m_BoardSize.width; x++)
 			{
 				cUnit t_unit = new cUnit(UNIT_TYPE.STATIC_SPRITE, m_ItemNameList[0]);
 				t_unit.f_SetPositionTopLeft(t_x, t_y);
@@ -230,10 +230,10 @@ public class cMapGenerator : MonoBehaviour {
 		// wrong palette item.
 		int t_y = (int)(m_BoardRect.y + m_BoardRect.height + t_gem_size.height * 1.5f);
 		int t_id = -1;
-		for (int y = 0; y < m_BoardSize.width; y++)
+		for (int y = 0; y < m_BoardSize.height; y++)
 		{
 			t_x = (int)m_BoardRect.x;
-			for (int x = 0; x < m_BoardSize.height; x++)
+			for (int x = 0; x < m_BoardSize.width; x++)
 			{
 				t_id ++;
 				cUnit t_unit = new cUnit(UNIT_TYPE.STATIC_SPRITE, m_ItemNameList[t_id]);
