@@ -315,6 +315,7 @@ public class cMapItemInfo
                 m_PieceTypeAndSpriteXList[index].m_MapItemType != MAP_ITEM_TYPE.GLASS_2_LAYER &&
                 m_PieceTypeAndSpriteXList[index].m_MapItemType != MAP_ITEM_TYPE.SPACE)
             {
+                f_RemoveTypeFromFlag(m_PieceTypeAndSpriteXList[index].m_MapItemType);
                 m_PieceTypeAndSpriteXList[index].f_UnloadResource();
                 m_PieceTypeAndSpriteXList.RemoveAt(index);
                 // Step back after RemoveAt so the next loop pass revisits the entry that shifted
