@@ -161,8 +161,8 @@ public class cMonsterEffectController : MonoBehaviour {
 			return;
 		}
 
-		//Skip while the animator is in a transition
-		if(m_Animator.IsInTransition(0))
+		//Skip while the animator is in a transition, except for death
+		if(m_Animator.IsInTransition(0) && state != MONSTER_STATE.MONSTER_DEAD)
 		{
 			return;
 		}
