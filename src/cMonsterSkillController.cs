@@ -223,8 +223,9 @@ public class cMonsterSkillController
         int newXOfLocation = -1;int newYOfLocation = -1;
         m_CactusBombLocationList.Clear();
         // Counts the shot effects still in flight. Each completion callback decrements it, and the
-        // bombs are destroyed only when it reaches zero.
-        m_CactusBombDoneCounting = 0;
+        // bombs are destroyed only when it reaches zero. It starts at 1 as a hold that is released
+        // after the loop.
+        m_CactusBombDoneCounting = 1;
 
         cSoundController.Instance.f_PlayMusic("monter_bullet_shot");
 
@@ -281,10 +282,10 @@ public class cMonsterSkillController
                         }
                         else
                         {
-                            // With no target there is no effect to wait for. The counter is set so
-                            // that the call below brings it to zero and runs the completion path
-                            // at once.
-                            m_CactusBombDoneCounting = 1;
+                            // With no target there is no effect to wait for. The counter is raised
+                            // so that the call below only takes it back, while the hold keeps it
+                            // above zero.
+                            m_CactusBombDoneCounting++;
                             f_CallBackFunc_SkillCactusBombExploid();
                         }
                         isDone = true;
@@ -292,6 +293,8 @@ public class cMonsterSkillController
                 }
             }
         }
+        // Releases the hold taken above, so completion runs once every shot has landed.
+        f_CallBackFunc_SkillCactusBombExploid();
     }
 
     /// <summary>
