@@ -127,6 +127,8 @@ public class cMoveTimeSupporter
 		f_Initiation();
 
 		m_SubModeIcon.SetActive(false);
+		m_MoveTimeType_Sub = MOVE_TIME_TYPE.NONE;
+		m_IsPausing = false;
 
 		f_Show_MoveTime();
 	}
