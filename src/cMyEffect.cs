@@ -241,6 +241,15 @@ public class cMyEffect
 				m_ParentGameObject.name = aniCtrlName + m_SpriteXName + "_" + id;
 				m_Unit.f_SetParent(m_ParentGameObject);
 				f_SetPositionCenter(m_Position);
+
+				//dang ky callback
+				m_Unit._effectEventController.f_SetEffectID(m_ID);
+				m_Unit._effectEventController.f_SetCallbackFunction(m_CallbackFunc);
+
+				if(!aniCtrlName.Contains("anictrl_hint"))
+				{
+					m_ParentGameObject.transform.localScale = new Vector3(cGlobalSettings.Instance._Scale, cGlobalSettings.Instance._Scale, 0);
+				}
 			}
 			else
 			{
