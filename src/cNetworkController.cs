@@ -305,9 +305,9 @@ public class cNetworkController : MonoBehaviour {
 			}
 
 			m_StartSeriesTime = Time.time;
-            // The null process callback is fine here because time responses are always routed to
-            // f_CallbackAction_GetTime.
-            f_GetTime( null, arguments, NETWORK_SERIES_STATE.UPDATE_STRANGE_HELPER_INFO );
+            // Time responses are always routed to f_CallbackAction_GetTime. The stored process
+            // callback is reached only on failure paths, where it just ends the series.
+            f_GetTime( ( r, t, o ) => { m_SeriesState = NETWORK_SERIES_STATE.NONE; }, arguments, NETWORK_SERIES_STATE.UPDATE_STRANGE_HELPER_INFO );
 		}
 		else
 		{
