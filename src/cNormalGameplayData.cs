@@ -19,6 +19,11 @@ public class cNormalGameplayData : cGameplayDataBase
 
          public void f_ParsingData(int levelID, string text)
          {
+             text = text.Trim();
+             if (text.Length == 0)
+             {
+                 return;
+             }
              if (text[0] == '[')
              {
                  text = text.Substring(1, text.Length - 2);
