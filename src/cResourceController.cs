@@ -1005,10 +1005,9 @@ public class cResourceController : MonoBehaviour
 			// AtlasName;SpriteName;x;y;width;height;pivotX;pivotY
 			string[] _datas = temp.Split(new char[]{';'});
 
-			// A line with fewer than 8 fields ends parsing of the whole file, not just that line,
-			// so every later sprite is left out.
+			// A line with fewer than 8 fields is skipped; parsing goes on with the next line.
 			if (_datas.Length < 8)
-				return;
+				continue;
 
 			SPRITE_INFORMATION _sprInfo;
 			_sprInfo = new SPRITE_INFORMATION();
