@@ -534,9 +534,9 @@ public class cServerConnector : MonoBehaviour
                         if (responseType != RESPONSE_TYPE.UNKNOWN)
                         {
                             // Drops the code and one separator character. Example: "200:abc"
-                            // becomes "abc". A reply of exactly three characters throws here, and
-                            // the catch reports UNKNOWN.
-                            content = content.Substring(4);
+                            // becomes "abc"; a three-character reply with a known code leaves an
+                            // empty body.
+                            content = content.Length > 3 ? content.Substring(4) : string.Empty;
                         }
                     }
                     else
@@ -657,9 +657,9 @@ public class cServerConnector : MonoBehaviour
 					}
 				}
 				if (responseType != RESPONSE_TYPE.UNKNOWN) {
-					// Same rule as the WWW path: a three-character reply with a known code throws
-					// here.
-					content = content.Substring (4);
+					// Drops the code and one separator character; a three-character reply with a
+					// known code leaves an empty body.
+					content = content.Length > 3 ? content.Substring (4) : string.Empty;
 				}
 			} else {
 				responseType = RESPONSE_TYPE.UNKNOWN;
