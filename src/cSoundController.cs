@@ -200,6 +200,11 @@ public class cSoundController : MonoBehaviour
   {
     if (f_IsBGMusic(soundName))
     {
+      if (m_PlayingBGMusic == soundName)
+      {
+        m_PlayingBGMusic = string.Empty;
+      }
+
       if (m_BGMusicDictionary.ContainsKey(soundName))
       {
         m_BGMusicDictionary[soundName].audioSource.Stop();
