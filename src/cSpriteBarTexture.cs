@@ -8,7 +8,7 @@ public class cSpriteBarTexture : MonoBehaviour
 	void Start ()
 	{
 
-		// Replaces texture slot 0 on this renderer's own material instance, not the shared asset.
-		renderer.material.SetTexture(0,m_texture);
+		// Replaces the main texture on this renderer's own material instance, not the shared asset.
+		renderer.material.mainTexture = m_texture;
 	}
 }

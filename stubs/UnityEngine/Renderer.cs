@@ -82,7 +82,7 @@ namespace UnityEngine
     {
         Color m_Color = Color.white;
         int m_RenderQueue = 2000;
-        readonly System.Collections.Generic.Dictionary<int, Texture> m_Textures = new System.Collections.Generic.Dictionary<int, Texture>();
+        Texture m_MainTexture;
 
         public Material() { name = "Default-Material"; }
 
@@ -91,16 +91,11 @@ namespace UnityEngine
             name = source.name;
             m_Color = source.m_Color;
             m_RenderQueue = source.m_RenderQueue;
-            foreach (var p in source.m_Textures) m_Textures[p.Key] = p.Value;
+            m_MainTexture = source.m_MainTexture;
         }
 
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public int renderQueue { get { return m_RenderQueue; } set { m_RenderQueue = value; } }
-
-        // The int form (a property id) is the one the scripts call.
-        public void SetTexture(int nameID, Texture texture)
-        {
-            m_Textures[nameID] = texture;
-        }
+        public Texture mainTexture { get { return m_MainTexture; } set { m_MainTexture = value; } }
     }
 }
