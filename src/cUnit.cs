@@ -277,9 +277,10 @@ public class cUnit
         }
         else
         {
-            if (type == UNIT_TYPE.PREFAB)
+            if (type == UNIT_TYPE.PREFAB || type == UNIT_TYPE.PARTICLE)
             {
-                m_UnitType = UNIT_TYPE.PREFAB;
+                m_UnitType = type;
+                m_Size = new Vector2i(0, 0);
                 f_Create_Prefab(name, cGlobalSettings.Instance._Scale);
             }
         }
