@@ -269,7 +269,7 @@ public partial class cUserSkillController
 				else
 				{
 					l_temp = 13;
-					l_x = new int[]{0, -1, 0,   1, 1, 1, 0, -1, -1, 0, 2, 0, -1};
+					l_x = new int[]{0, -1, 0,   1, 1, 1, 0, -1, -1, 0, 2, 0, -2};
 					l_y = new int[]{0, -1, -1, -1, 0, 1, 1, 1, 0, -2, 0, 2,  0};
 				}
 
