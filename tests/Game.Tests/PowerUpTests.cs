@@ -48,4 +48,31 @@ public class PowerUpTests
         Assert.Contains("H2_A0_M0", Data.m_BoosterDataManager.f_GetDataForSaving());
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void ASelectedPowerUpIsLetGoByASecondTapAndByTheOtherOneWhenThatIsOut()
+    {
+        LevelTests.StartDialog();
+        LevelTests.Play();
+        Data.f_AddRunes(20);
+        GameScene.Tap("btn2_power_magic");
+        Assert.True(LevelTests.WaitFor(DIALOG_TYPE.BUY_MAGIC, 30), "no magic shop");
+        GameScene.Tap("btn1_buy_magic_gem");
+        Assert.True(LevelTests.WaitFor(DIALOG_TYPE.NONE, 30), "the shop stayed");
+
+        // the highlighted magic gem takes the second tap and lets go
+        GameScene.Tap("btn2_power_magic");
+        Assert.False(GameScene.Idle(), "the magic gem was not selected");
+        GameScene.Tap("btn2_power_magic");
+        Assert.True(GameScene.Idle(), "the magic gem stayed selected");
+
+        // with no hammer the hammer opens its shop and lets the magic gem go, so the next tap selects it again
+        GameScene.Tap("btn2_power_magic");
+        GameScene.Tap("btn2_power_hammer");
+        Assert.True(LevelTests.WaitFor(DIALOG_TYPE.BUY_HAMMER, 30), "no hammer shop");
+        GameScene.Tap("btn1_close");
+        Assert.True(LevelTests.WaitFor(DIALOG_TYPE.NONE, 30), "the shop stayed");
+        GameScene.Tap("btn2_power_magic");
+        Assert.False(GameScene.Idle(), "the magic gem was not selected again");
+    }
 }
