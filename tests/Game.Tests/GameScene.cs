@@ -47,6 +47,9 @@ public static class GameScene
         return new SceneOptions { PlayerPrefsPath = prefs, FacebookUser = fb };
     }
 
+    // The test's game server stops answering, as a server that has gone away.
+    public static void StopServer() { s_Server.Stop(); }
+
     // Boots and runs frames until the splash screen's buttons are up.
     public static void BootToSplash(SceneOptions options = null, bool sameServer = false)
     {

@@ -1,10 +1,14 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // The game's server connection: the background sync (job 5), a failed connection (job 6), an expired session.
 public class ServerConnectionTests
 {
+    // cNetworkController shows in public no series it runs, so its state is read here.
+    static readonly FieldInfo s_Series = typeof(cNetworkController).GetField("m_SeriesState", BindingFlags.NonPublic | BindingFlags.Instance);
+
     [Fact]
     public void OnResumeTheWorldMapSyncsWithTheServerAtMostOnceAnHour()
     {
@@ -30,6 +34,19 @@ public class ServerConnectionTests
         Engine.Pause(false);
         Assert.True(Engine.FramesUntil(() => Engine.Find(mark) != null, 100), "no message mark");
         Assert.Single(cDataManager.Instance.m_MessageDataManager.f_GetAllMessage());
+    }
+
+    [Fact]
+    public void AGuestsHourlySyncThatFindsNoServerEndsSoTheNextOneCanRun()
+    {
+        // a guest's sync is the short series: the time, strange helpers, boss settings
+        GameScene.BootToWorldMap(GameScene.ReturningPlayer());
+        GameScene.StopServer();
+        cDataManager.Instance.f_SetCurrentDateTimeFromServer(DateTime.Now.AddHours(1));
+        Engine.Pause(true);
+        Engine.Pause(false);
+        Engine.Frames(60);
+        Assert.Equal(NETWORK_SERIES_STATE.NONE, s_Series.GetValue(cNetworkController.Instance));
     }
 
     [Fact]
