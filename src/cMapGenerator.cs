@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System;
+using ConstantVariable;
 
 public class cMapGenerator : MonoBehaviour {
 
@@ -209,7 +210,7 @@ public class cMapGenerator : MonoBehaviour {
 				}
 				else
 				{
-					t_unit.f_SetLayer("GUI", 22);
+					t_unit.f_SetLayer("GUI", SORT_ORDER_GUI.S22);
 				}
 				//add to array
 				m_SpriteXArray[x, y] = t_unit;
@@ -238,7 +239,7 @@ public class cMapGenerator : MonoBehaviour {
 				t_id ++;
 				cUnit t_unit = new cUnit(UNIT_TYPE.STATIC_SPRITE, m_ItemNameList[t_id]);
 				t_unit.f_SetPositionTopLeft(t_x, t_y);
-				t_unit.f_SetLayer("GUI", 22);
+				t_unit.f_SetLayer("GUI", SORT_ORDER_GUI.S22);
 				m_SpriteList.Add(t_unit);
 				t_x += t_gem_size.width;
 				//
@@ -257,7 +258,7 @@ public class cMapGenerator : MonoBehaviour {
 		//
 		m_SelectingUnit = new cUnit(UNIT_TYPE.STATIC_SPRITE, m_ItemNameList[0]);
 		m_SelectingUnit.f_SetPositionTopLeft((int)m_BoardRect.x, (int)(m_BoardRect.y + m_BoardRect.height + t_gem_size.height * 0.5f));
-		m_SelectingUnit.f_SetLayer("GUI", 22);
+		m_SelectingUnit.f_SetLayer("GUI", SORT_ORDER_GUI.S22);
 	}
 
 	/// <summary>
@@ -362,7 +363,7 @@ public class cMapGenerator : MonoBehaviour {
 			if(m_SpriteXArray[loc.x, loc.y] != null)
 			{
 				m_SpriteXArray[loc.x, loc.y].f_SetPositionTopLeft(t_board_x + t_gem_size.width * loc.x, t_board_y + t_gem_size.height * loc.y);
-				m_SpriteXArray[loc.x, loc.y].f_SetLayer("GUI", 23);
+				m_SpriteXArray[loc.x, loc.y].f_SetLayer("GUI", SORT_ORDER_GUI.S23);
 			}
 		}
 	}
