@@ -133,7 +133,7 @@ public class cStarManager
 			{
 				int starValue = int.Parse(starListString[i]);
 				// Values outside 0..3, including the int of STAR_LOCK written by saving, add no
-				// entry, so later levels shift down and the list shrinks.
+				// entry. Locked levels only follow the open ones, so the list keeps the open levels.
 				switch(starValue)
 				{
 				case 0: m_StarNormalList.Add(STAR_TYPE.STAR_0); break;
@@ -147,7 +147,8 @@ public class cStarManager
 	}
 
 	/// <summary>
-	/// Equals the number of stored entries, locked ones included.
+	/// Equals the number of stored entries: the open levels after a load, all maxLevel entries
+	/// after an empty save.
 	/// </summary>
 	public int f_GetMaxOpenChip()
 	{
