@@ -70,8 +70,8 @@ public class cBoosterSupporter
 			return;
 		}
 
-		// The struct is read out as a copy, then stored back at line 68. Without the store, the
-		// text controller would be lost.
+		// The struct is read out as a copy, then stored back. Without the store, the text
+		// controller would be lost.
 		BOOSTER_INFO temp = m_BoosterDict[type];
 		temp.m_TextCtrl = txtGO.GetComponent<cTextController>();
 		m_BoosterDict[type] = temp;

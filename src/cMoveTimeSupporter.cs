@@ -122,8 +122,8 @@ public class cMoveTimeSupporter
 	//============================================
 	public void f_ResetValuesForRetry()
 	{
-		// Initiation re-reads the level, so m_SubModeIcon must be set before a retry, or line 386
-		// throws.
+		// Initiation re-reads the level, so m_SubModeIcon must be set before a retry, or its
+		// SetActive below throws.
 		f_Initiation();
 
 		m_SubModeIcon.SetActive(false);

@@ -474,7 +474,7 @@ public class cTutorialController : MonoBehaviour
 		int completeNumber = number;
 		
 		// Whatever the number, no step is left showing after a restore. The later reassignments to
-		// NONE repeat this, so the check at line 496 always passes.
+		// NONE repeat this, so the m_ShowingTutorialType == NONE check below always passes.
 		m_ShowingTutorialType = TUTORIAL_TYPE.NONE;		
 		if(number >= 1)
 		{
