@@ -705,10 +705,10 @@ public class cServerSettings : MonoBehaviour
 
     private void f_CallbackAction(cServerSettings.SETTING_REQUEST_TYPE requestType, RESPONSE_TYPE responseType, System.Object result)
     {
-        // Every reply, including failures, is cast to string; a reply containing "999" anywhere is
-        // treated as a rejected password and nothing is written to disk.
+        // Every reply, including failures, is cast to string; a reply that starts with the code "999"
+        // is treated as a rejected password and nothing is written to disk.
         string tReturn = (string)result;
-        if(tReturn.Contains("999"))
+        if(tReturn.StartsWith("999"))
         {
             m_Log.f_AddLog("Wrong password or password is not found! Check your password and try again!");
             return;

@@ -28,7 +28,7 @@ namespace GameServer
         public const string TOKEN_INVALID = "401";
 
         public const string c_DefaultAdminPassword = "admin";
-        // A reply of the admin portal that holds "999" means a wrong password to cServerSettings.
+        // A reply of the admin portal that starts with "999" means a wrong password to cServerSettings.
         private const string c_WrongPassword = "999: wrong password";
         private const string c_NoBooks = "-1_-1_-1_-1_-1_-1_-1_-1_-1_-1|-1_-1_-1";
         private const string c_CrossPromote = "{\"ID1\":{\"N\":\"Another Game\",\"S\":\"android\","

@@ -64,10 +64,16 @@ public class AdminPortalTests
             settings["ELEMENT2"]["TA"] = "0";         // every day, all day
             settings["ELEMENT2"]["TE"] = 1440;
             settings["ELEMENT2"]["TD"] = "Monday,Tuesday,Wednesday,Thursday,Friday,Saturday,Sunday";
+            settings["ELEMENT1"]["GR"] = 999;         // a fee that holds the wrong-password code
             File.WriteAllText(checkout, settings.ToJsonString());
             Gui("Clear Logs");
             Gui("Commit");
             Replied("OK: element map settings saved");
+            File.WriteAllText(checkout, shipped);
+            Gui("Clear Logs");
+            Gui("Check out");
+            Replied("Done!");
+            Assert.Equal(999, (int)JsonNode.Parse(File.ReadAllText(checkout))["ELEMENT1"]["GR"]);
 
             // gift codes: two codes of 100 coins and 5 runes, written to the portal's file
             Gui("Back To Main Menu");
