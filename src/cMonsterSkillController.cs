@@ -603,14 +603,16 @@ public class cMonsterSkillController
         int locationX = -1;int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();
         int numberOf = 0;
-        // Random cells are drawn until numberOfStone distinct cells pass. The board therefore
-        // needs at least that many qualifying cells with distinct centers, or the loop does not
-        // end. Targets are de-duplicated by center because the landing callbacks receive a center
+        // Random cells are drawn until numberOfStone distinct cells pass, or until every cell has
+        // been drawn, so a board with fewer qualifying cells gets as many stones as it has.
+        // Targets are de-duplicated by center because the landing callbacks receive a center
         // and map it back to a cell.
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();
+        while (!isDone && testedLocationList.Count < m_BoardSize.width * m_BoardSize.height)
         {
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width);
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height);
+            if (!testedLocationList.Contains(new Vector2i(locationX, locationY))) testedLocationList.Add(new Vector2i(locationX, locationY));
 
             if (m_Map.f_IsCanMoveType(locationX, locationY, DIRECTION.CENTER)
                 && m_GemMatrix[locationX, locationY].f_Is(CHECK_TYPE.CAN_BE_MATCH)
@@ -642,7 +644,8 @@ public class cMonsterSkillController
         int locationX = -1;int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();   //De bit xuat ra v Position
         int numberOf = 0;
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();   //each drawn cell with its direction, as (x * 2 + xAdd, y)
+        while (!isDone && testedLocationList.Count < 2 * (m_BoardSize.width - 1) * (m_BoardSize.height - 1))
         {
             // When isRight is true the trunk spans to (x+1, y); otherwise it spans to (x, y+1).
             bool isRight = UnityEngine.Random.value < 0.5f ? true : false;   //kiem tra huong nhanh cay
@@ -653,6 +656,7 @@ public class cMonsterSkillController
             // below height-1. That keeps the neighbour at x+1 or y+1, checked below, on the board.
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width - 1);            //phai la width - 1 
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height - 1);
+            if (!testedLocationList.Contains(new Vector2i(locationX * 2 + xAdd, locationY))) testedLocationList.Add(new Vector2i(locationX * 2 + xAdd, locationY));
 
             if (m_Map.f_IsCanMoveType(locationX, locationY, DIRECTION.CENTER) 
                 && m_Map.f_IsCanMoveType(locationX + xAdd, locationY + yAdd, DIRECTION.CENTER)
@@ -687,10 +691,12 @@ public class cMonsterSkillController
         int locationX = -1;int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();
         int numberOf = 0;
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();
+        while (!isDone && testedLocationList.Count < m_BoardSize.width * m_BoardSize.height)
         {
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width);
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height);
+            if (!testedLocationList.Contains(new Vector2i(locationX, locationY))) testedLocationList.Add(new Vector2i(locationX, locationY));
 
             if (m_Map.f_IsCanMoveType(locationX, locationY, DIRECTION.CENTER) 
                 && m_GemMatrix[locationX, locationY].f_Is(CHECK_TYPE.CAN_BE_MATCH) 
@@ -719,10 +725,12 @@ public class cMonsterSkillController
         int locationX = -1;int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();
         int numberOf = 0;
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();
+        while (!isDone && testedLocationList.Count < m_BoardSize.width * m_BoardSize.height)
         {
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width);
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height);
+            if (!testedLocationList.Contains(new Vector2i(locationX, locationY))) testedLocationList.Add(new Vector2i(locationX, locationY));
 
             // Toxic, bush, cactus bomb, ant and ice targets need gemInsideState NONE and a NORMAL
             // visible state, instead of the CAN_BE_MATCH check used for stones, roots and sand.
@@ -754,10 +762,12 @@ public class cMonsterSkillController
         int locationX = -1; int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();
         int numberOf = 0;
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();
+        while (!isDone && testedLocationList.Count < m_BoardSize.width * m_BoardSize.height)
         {
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width);
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height);
+            if (!testedLocationList.Contains(new Vector2i(locationX, locationY))) testedLocationList.Add(new Vector2i(locationX, locationY));
 
             if (m_Map.f_IsCanMoveType(locationX, locationY, DIRECTION.CENTER) 
                 && m_GemMatrix[locationX, locationY].gemInsideState == GEM_INSIDE_STATE.NONE 
@@ -787,10 +797,12 @@ public class cMonsterSkillController
         int locationX = -1; int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();
         int numberOf = 0;
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();
+        while (!isDone && testedLocationList.Count < m_BoardSize.width * m_BoardSize.height)
         {
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width);
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height);
+            if (!testedLocationList.Contains(new Vector2i(locationX, locationY))) testedLocationList.Add(new Vector2i(locationX, locationY));
 
             if (m_Map.f_IsCanMoveType(locationX, locationY, DIRECTION.CENTER) 
                 && m_GemMatrix[locationX, locationY].f_Is(CHECK_TYPE.CAN_BE_MATCH) 
@@ -819,10 +831,12 @@ public class cMonsterSkillController
         int locationX = -1; int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();
         int numberOf = 0;
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();
+        while (!isDone && testedLocationList.Count < m_BoardSize.width * m_BoardSize.height)
         {
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width);
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height);
+            if (!testedLocationList.Contains(new Vector2i(locationX, locationY))) testedLocationList.Add(new Vector2i(locationX, locationY));
 
             if (m_Map.f_IsCanMoveType(locationX, locationY, DIRECTION.CENTER) 
                 && m_GemMatrix[locationX, locationY].gemInsideState == GEM_INSIDE_STATE.NONE 
@@ -851,10 +865,12 @@ public class cMonsterSkillController
         int locationX = -1; int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();
         int numberOf = 0;
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();
+        while (!isDone && testedLocationList.Count < m_BoardSize.width * m_BoardSize.height)
         {
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width);
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height);
+            if (!testedLocationList.Contains(new Vector2i(locationX, locationY))) testedLocationList.Add(new Vector2i(locationX, locationY));
 
             if (m_Map.f_IsCanMoveType(locationX, locationY, DIRECTION.CENTER) 
                 && (m_GemMatrix[locationX, locationY].gemInsideState == GEM_INSIDE_STATE.NONE) 
@@ -883,10 +899,12 @@ public class cMonsterSkillController
         int locationX = -1; int locationY = -1;
         List<Vector2i> destinationCenter = new List<Vector2i>();
         int numberOf = 0;
-        while (!isDone)
+        List<Vector2i> testedLocationList = new List<Vector2i>();
+        while (!isDone && testedLocationList.Count < m_BoardSize.width * m_BoardSize.height)
         {
             locationX = UnityEngine.Random.Range(0, m_BoardSize.width);
             locationY = UnityEngine.Random.Range(0, m_BoardSize.height);
+            if (!testedLocationList.Contains(new Vector2i(locationX, locationY))) testedLocationList.Add(new Vector2i(locationX, locationY));
 
             if (m_Map.f_IsCanMoveType(locationX, locationY, DIRECTION.CENTER) 
                 && (m_GemMatrix[locationX, locationY].gemInsideState == GEM_INSIDE_STATE.NONE) 

@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -92,6 +94,24 @@ public class SkillTests
         Assert.True(Engine.FramesUntil(GameScene.Idle, 300), "the skill never ended");
         SwapAndRest();
         Assert.Equal(turn.ToString(), Turn);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // A board with room for fewer trunks than the monster throws (every gem but one under snow): it throws what
+    // fits, and the cast ends.
+    [Fact]
+    public void AMonsterWithRoomForFewerTrunksThrowsWhatFits()
+    {
+        LevelTests.StartDialog(0, Level);
+        LevelTests.Play();
+        while (Turn != "1") cMonsterSkillController.Instance.f_NewMoves();
+        LevelTests.SwapAny();
+        Assert.True(Engine.FramesUntil(() => Turn == "0", 900), "the monster never began its cast");
+        foreach (cGem gem in LevelTests.Board)
+            if (gem != LevelTests.Board[3, 3]) gem.f_AddPlusState(GEM_PLUS_TYPE.SNOW);
+        Task<bool> cast = Task.Run(() => Engine.FramesUntil(() => Turn != "0", 300));
+        Assert.True(cast.Wait(TimeSpan.FromSeconds(30)) && cast.Result, "the cast never ended");
+        Assert.Equal(1, Trunks());
         Assert.Empty(Engine.Exceptions);
     }
 }
